@@ -1,4 +1,5 @@
 using UnityEngine;
+using BE;
 
 public class AbilityLaser : AbilityBase {
 	public GameObject[] bullets;

@@ -177,6 +177,7 @@ namespace BE
 			}
 
 			// This leaves the object active. Returning it to the pool happens in Unspawn.
+			StartCoroutine(Unspawn(2.5f, GO));
 			gameObject.transform.GetChild(0).gameObject.SetActive(false);
 
 			if (fxEffect)

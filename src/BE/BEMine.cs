@@ -137,6 +137,7 @@ namespace BE
 					DamageApply(c.gameObject, forceDir, tr.position, forceDir * force);
 				}
 			}
+			StartCoroutine(Unspawn(2.5f, explosionGo));
 			// Child 0 is switched back on and the effect restarted in OnEnable.
 			this.gameObject.transform.GetChild (0).gameObject.SetActive (false);
 			fxEffect.Stop ();

@@ -155,6 +155,7 @@ namespace BE
 				}
 			}
 
+			StartCoroutine(Unspawn(2.5f, explosionGo));
 
 			this.gameObject.transform.GetChild (0).gameObject.SetActive (false);
 			if (fxEffect) {

@@ -1,0 +1,10 @@
+using System;
+
+namespace Achievements
+{
+    [Serializable]
+    public class AchievementReward
+    {
+        public int _currencyReward;
+    }
+}

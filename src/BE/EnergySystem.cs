@@ -1,0 +1,4 @@
+public class EnergySystem
+{
+	public static int Energy;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Tooltip : MonoBehaviour
+{
+	public void Show()
+	{
+		throw new System.NotImplementedException("issue 4");
+	}
+}
