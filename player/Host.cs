@@ -1,5 +1,7 @@
 // Stand-in for the Unity player's host side: loads a scene and runs typed input commands frame by frame.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -15,6 +17,9 @@ namespace Player
 		public static void Start(string scene)
 		{
 			Engine.Reset();
+			// As a new start of the player: the game's profile comes back from PlayerPrefs alone.
+			PlayerInfo.Instance = new PlayerInfo();
+			BE.BESetting.Load();
 			Scenes.RegisterAll();
 			SceneManager.LoadScene(scene);
 			Engine.Frame();
@@ -124,9 +129,22 @@ namespace Player
 
 		static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+		// A segment NAME#N takes the N-th of the objects that share that name (from 1), as clones do.
 		static Transform Find(string path)
 		{
-			Transform t = Engine.FindPath(path);
+			Transform t = path.Contains("#") ? null : Engine.FindPath(path);
+			if (path.Contains("#"))
+			{
+				IEnumerable<Transform> level = Engine.Roots().Select(g => g.transform);
+				foreach (string part in path.Split('/'))
+				{
+					string[] p = part.Split('#');
+					t = level.Where(c => c.name == p[0]).Skip(p.Length > 1 ? int.Parse(p[1]) - 1 : 0).FirstOrDefault();
+					if (t == null)
+						break;
+					level = t.Cast<Transform>();
+				}
+			}
 			if (t == null)
 				Engine.Log("error: not found: " + path);
 			return t;

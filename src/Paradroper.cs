@@ -63,6 +63,7 @@ public class Paradroper : MonoBehaviour {
 		GameObject go = BEObjectPool.Spawn (spawn.gameObject, t.parent, Vector3.zero, Quaternion.identity);
 		BEEnemy obj = go.GetComponent<BEEnemy> ();
 		SceneGame.instance.EnemyAdd (obj);
+		obj.Init ();
 		go.name = "Enemy" + (spawn.DatabaseID + 1) + "-MobSpawned";
 		go.transform.position = t.position;
 		// The dropped unit faces the carrier's right side.

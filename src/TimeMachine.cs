@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// The game's time: each event state sets Time.timeScale (frozen, slowed while an ability is aimed or
-// a tower menu is open); the rewind state is kept for SetEvent.
+// The game's time: each event state sets Time.timeScale (frozen, or slowed while an ability is aimed
+// or a tower menu is open).
 public class TimeMachine
 {
 	public static TimeMachine Instance = new TimeMachine();
@@ -20,7 +20,6 @@ public class TimeMachine
 	}
 
 	EventState eventState;
-	RewindState rewindState;
 
 	public void SetEvent(TimeMachine.EventState state)
 	{
@@ -28,9 +27,9 @@ public class TimeMachine
 		Time.timeScale = state == EventState.freeze ? 0f : (state == EventState.normal ? 1f : 0.25f);
 	}
 
+	// The only rewind state runs at the event state's own speed.
 	public void SetRewind(TimeMachine.RewindState state)
 	{
-		rewindState = state;
 		SetEvent(eventState);
 	}
 }

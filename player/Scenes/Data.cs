@@ -36,6 +36,7 @@ namespace Player
 			Enemy(db, "Tank", MovType.Ground, 200, 3, 15, TargetOrder.Strongest, bar);
 			Enemy(db, "Helicopter", MovType.Air, 80, 5, 10, TargetOrder.Weakest, bar);
 			Enemy(db, "Submarine", MovType.Submarine, 150, 4, 12, TargetOrder.Strongest, bar);
+			DataCarriers(db, bar);
 
 			// The ability set selected by default; the abilities issue gives it its slots.
 			AbilitySet set = Prefab("AbilitySet0").AddComponent<AbilitySet>();

@@ -55,6 +55,7 @@ namespace Player
 
 			canvas.SetActive(true);
 			StageAchievements();
+			StageEffects();
 		}
 
 		static GameObject StageWindow(string name, GameObject canvas)
@@ -193,7 +194,7 @@ namespace Player
 			foreach (AbilityEnum ability in System.Enum.GetValues(typeof(AbilityEnum)))
 			{
 				GameObject go = UI(ability.ToString(), window, typeof(Image));
-				Label("Name", go, ability.ToString());
+				Label("Name", go, I2.Loc.ScriptLocalization.Get("Ability/" + ability + "_NAME"));
 				AbilityDrawble item = go.AddComponent<AbilityDrawble>();
 				item.ability = ability;
 				item.currentCountText = Label("Count", go);

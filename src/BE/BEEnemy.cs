@@ -139,11 +139,18 @@ namespace BE
 				goTarget = null;
 		}
 
+		// It may drop booty, and its parts hear of the death (a carrier's MobSpawner spawns once more).
 		public void DeadNotifier()
 		{
 			SceneGame.instance.EnemyDead(DatabaseID, this);
+			BootyManager.Instance.EnemyDie(transform.position);
+			gameObject.SendMessage("OnDead", SendMessageOptions.DontRequireReceiver);
 			Achievements.AchievementsManager.Instance.CallSignal(new AchevementSignalKill());
 			health.Dead();
+			// Its wake is left where it died, its particles stopped, and rejoins it after liveTime.
+			WaveParticles wake = GetComponentInChildren<WaveParticles>();
+			if (wake)
+				wake.Unclip();
 			BEObjectPool.Unspawn(gameObject);
 		}
 

@@ -4,9 +4,10 @@ namespace BE
 {
 	public class BEPathPoint : MonoBehaviour
 	{
+		// A point just added to its path: the path's mesh is rebuilt to take it in.
 		public void Init()
 		{
-			throw new System.NotImplementedException("issue 11");
+			transform.parent.GetComponent<BEPath>().Build();
 		}
 	}
 }

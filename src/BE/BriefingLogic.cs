@@ -11,7 +11,7 @@ public class BriefingLogic : MonoBehaviour
 
 	public void Restore()
 	{
-		throw new System.NotImplementedException("issue 8");
+		gameObject.SetActive(true);
 	}
 
 	public void ForcedHide()

@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
+		public bool mute { get; set; }
 
 		public bool isPlaying
 		{

@@ -112,7 +112,11 @@ namespace UnityEngine
 
 		public void SetFloat(int nameID, float value) { floats[nameID] = value; }
 
+		public float GetFloat(int nameID) { float f; return floats.TryGetValue(nameID, out f) ? f : 0; }
+
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+
+		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
 	}
 
 	public sealed class Shader : Object
@@ -130,6 +134,7 @@ namespace UnityEngine
 		}
 
 		public static void SetGlobalFloat(string name, float value) { globalFloats[name] = value; }
+		public static float GetGlobalFloat(string name) { float f; return globalFloats.TryGetValue(name, out f) ? f : 0; }
 		public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
 		public static void DisableKeyword(string keyword) { keywords.Remove(keyword); }
 	}

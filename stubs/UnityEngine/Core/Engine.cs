@@ -225,15 +225,17 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity's update lists: a behaviour enabled during the phase gets its call from the next one on.
 		static void Phase(string message)
 		{
-			foreach (GameObject go in objects.ToArray())
-				for (int i = 0; i < go.comps.Count; i++)
-				{
-					Component c = go.comps[i];
+			List<Component> list = new List<Component>();
+			foreach (GameObject go in objects)
+				foreach (Component c in go.comps)
 					if (c.on && c.started && !c.destroyed)
-						Call(c, message);
-				}
+						list.Add(c);
+			foreach (Component c in list)
+				if (c.on && !c.destroyed)
+					Call(c, message);
 		}
 
 		internal static void Broadcast(string message)

@@ -134,7 +134,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string version { get { return "1.0"; } }
-		public static bool isPlaying { get { return true; } }
+		public static bool isPlaying { get; set; } = true;
 		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 		public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
 

@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using BE;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("engine")]
+public class SupportTests
+{
+	const string Indicator0 = "click Canvas/PanelInGame/Indicators/Indicator0";
+	const string SupportButton = "click Canvas/PanelInGame/Support/Button";
+
+	public SupportTests()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
+	}
+
+	static BEEnemy[] Enemies(string prefix = "")
+	{
+		return GameObject.Find("Spawn").GetComponentsInChildren<BEEnemy>().Where(e => e.name.StartsWith(prefix)).ToArray();
+	}
+
+	static void Kill(BEEnemy enemy)
+	{
+		enemy.GetComponent<BEHealth>().OnDamage(10000, Vector3.zero, DamageType.Normal);
+	}
+
+	static bool Active(string path)
+	{
+		return Engine.FindPath(path).gameObject.activeInHierarchy;
+	}
+
+	[Fact]
+	public void CalledSupportLandsOnTheMapCentreAndKillsAnEnemySpendingOneSupport()
+	{
+		PlayerInfo.Instance.Support = 2;
+		Player.Host.Start("Mission1");
+		Assert.Equal("2", Engine.FindPath("Canvas/PanelInGame/Support/Button/Count").GetComponent<Text>().text);
+		Player.Host.Exec(SupportButton);
+		Assert.Equal(1, PlayerInfo.Instance.Support);
+		Assert.False(Active("Canvas/PanelInGame/Support"));
+		Player.Host.Exec("wait 4.5");
+		Transform unit = GameObject.Find("SupportUnit(Clone)").transform;
+		Assert.Equal(10, unit.position.y, 2);
+		Assert.Equal(0, unit.position.x, 2);
+		Assert.True(unit.GetComponent<AudioSource>().isPlaying);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		// The first jeep dies on its road far from the prebuilt tower, to the unit's rockets.
+		Player.Host.Exec("wait 2");
+		Assert.Equal(116 + 5, SceneGame.Gold.Target());
+		Assert.True(unit.position.x < -2);
+	}
+
+	[Fact]
+	public void TappedBootyIsBankedAfterTheMission()
+	{
+		Player.Host.Start("Mission1");
+		BootyManager.Instance.dropChanceCount = 100;
+		for (int i = 0; i < 6; i++)
+			Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 1");
+		Kill(Enemies()[0]);
+		Player.Host.Exec("tap " + Player.Host.Exec("where Booty(Clone)").Trim());
+		Assert.Equal(1, PlayerInfo.Instance.BootyCountInGame);
+		for (int i = 0; i < 10; i++)
+		{
+			foreach (BEEnemy enemy in Enemies())
+				Kill(enemy);
+			Player.Host.Exec("wait 1");
+		}
+		Assert.Equal("VICTORY", Engine.FindPath("Canvas/UIResult/Dialog/Title").GetComponent<Text>().text);
+		Assert.Equal(0, PlayerInfo.Instance.BootyCountInGame);
+		Player.Host.Start("Stage");
+		Assert.Equal(1, PlayerInfo.Instance.BootyCount);
+	}
+
+	[Fact]
+	public void CarrierLaunchesHelicoptersOnItsCooldownAndAtDeathAndTheParadroppedJeepsLand()
+	{
+		Player.Host.Start("Mission3");
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 6.5");
+		Assert.Single(Enemies("Enemy3-MobSpawned"));
+		Kill(Enemies("Enemy5")[0]);
+		Assert.Equal(2, Enemies("Enemy3-MobSpawned").Length);
+		Player.Host.Exec("wait 4");
+		BEEnemy[] jeeps = Enemies("Enemy1-MobSpawned");
+		Assert.Equal(3, jeeps.Length);
+		Assert.All(jeeps, j => Assert.InRange(j.transform.position.y, -0.5f, 0));
+		Assert.All(jeeps, j => Assert.Equal(60, j.GetComponent<BEHealth>().health));
+	}
+
+	[Fact]
+	public void SupportPanelNeedsASupportShowsItsHintOnceAndTakesOneCallAMission()
+	{
+		Player.Host.Start("Mission1");
+		Assert.False(Active("Canvas/PanelInGame/Support"));
+		PlayerInfo.Instance.Support = 3;
+		Player.Host.Start("Mission1");
+		Assert.True(Active("Canvas/PanelInGame/Support/Hint"));
+		Player.Host.Start("Mission1");
+		Assert.True(Active("Canvas/PanelInGame/Support"));
+		Assert.False(Active("Canvas/PanelInGame/Support/Hint"));
+		SupportManager.Instance.CallSupport();
+		SupportManager.Instance.CallSupport();
+		Assert.Equal(2, PlayerInfo.Instance.Support);
+	}
+
+	[Fact]
+	public void NoBootyDropsOnAMissionAlreadyCleared()
+	{
+		Player.Host.Start("Mission1");
+		BootyManager.Instance.dropChanceCount = 100;
+		BESetting.SceneClearCount = 1;
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 1");
+		Kill(Enemies()[0]);
+		Player.Host.Exec("wait 0.1");
+		Assert.Null(GameObject.Find("Booty(Clone)"));
+	}
+}
