@@ -87,6 +87,7 @@ namespace Player
 					Input.SetKey(key, true);
 					Engine.Frame();
 					Input.SetKey(key, false);
+					Engine.Frame();
 					break;
 				case "scroll":
 					Input.SetScroll(Num(n[0]));

@@ -99,7 +99,7 @@ public class UIResultRetry : MonoBehaviour
 
         // The format takes the current wave as {0} and the total wave count as {1}.
         description.text = string.Format(ScriptLocalization.Get("MISSION_RETRY_DESC"), BESpawn.instance.GetWaveID(), BESpawn.instance.Waves.Count);
-        priceField.text = BESetting.PriceRetry.ToString();
+        priceField.text = price.ToString();
     }
 
     public static void Show()

@@ -68,6 +68,7 @@ public class BuildTests
 	{
 		Vector3 from = Engine.FindPath(Band + "damDrag240").position;
 		Player.Host.Exec("drag " + (int)from.x + " " + (int)from.y + " " + Screen(to));
+		Player.Host.Exec("wait 0.1");
 	}
 
 	[Fact]
@@ -78,7 +79,8 @@ public class BuildTests
 		Player.Host.Exec("click " + Band + "towerBuild0");
 		Assert.Equal("Rocket tower", Text("BuildInfo/Header/Title").text);
 		Assert.Equal("8", Text("BuildInfo/StatsTable/RadVal").text);
-		Apply("towerBuild0");
+		Player.Host.Exec("click " + Band + "towerBuild0");
+		Player.Host.Exec("wait 0.5");
 		BETurret tower = Platform("Platform2").Turret;
 		Assert.Equal((int)TowerID.Rocket, tower.Type);
 		Assert.False(tower.PreviewMode);

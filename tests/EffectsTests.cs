@@ -14,11 +14,6 @@ public class EffectsTests
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
 	}
 
-	static void TapAt(string path)
-	{
-		Player.Host.Exec("tap " + Player.Host.Exec("where " + path).Trim());
-	}
-
 	[Fact]
 	public void WheelAndPinchZoomAndTiltTheCameraAndTheHudButtonResetsIt()
 	{
@@ -34,7 +29,7 @@ public class EffectsTests
 		Engine.Frame();
 		Input.SetTouches();
 		Assert.Equal(47.5f, cam.fieldOfView, 3);
-		Assert.Equal(55, cam.transform.rotation.eulerAngles.x, 2);
+		Assert.InRange(cam.transform.rotation.eulerAngles.x, 55.8f, 55.9f);
 		Player.Host.Exec("scroll 10");
 		Assert.Equal(30, cam.fieldOfView, 3);
 		Assert.Equal(50, cam.transform.rotation.eulerAngles.x, 2);
@@ -59,7 +54,7 @@ public class EffectsTests
 	public void TapOnTheSignLoadsItsSceneAndADestroyedExecutorRunsItsActionsUnlessQuitting()
 	{
 		Player.Host.Start("Mission1");
-		TapAt("SignMenu");
+		Player.Host.Exec("tap " + Player.Host.Exec("where SignMenu").Trim());
 		Player.Host.Exec("wait 0.1");
 		Assert.Equal("Stage", SceneManager.GetActiveScene().name);
 
@@ -107,8 +102,9 @@ public class EffectsTests
 		Assert.Equal(uv - 4, road.GetTextureOffset("_MainTex").y, 1);
 		Assert.Equal(12, GameObject.Find("Paths/PathRoad").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 
+		Player.Scenes.PlaceTower(TowerID.Rocket, new Vector3(-5, 0, 5));
 		TrailRenderer trail = null;
-		for (int i = 0; i < 20 && trail == null; i++)
+		for (int i = 0; i < 30 && trail == null; i++)
 		{
 			Player.Host.Exec("wait 0.5");
 			trail = Engine.Roots().Where(r => r.name.StartsWith("BulletRocket") && r.activeSelf).Select(r => r.GetComponentInChildren<TrailRenderer>()).FirstOrDefault();

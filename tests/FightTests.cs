@@ -4,6 +4,8 @@ using BE;
 using UnityEngine;
 using Xunit;
 
+// Towers fight (issue 5). Enemies of Mission1's data: Jeep 0 and Tank 1 (ground), Helicopter 2 (air),
+// Submarine 3. Towers stand in the scene as prebuilt ones (Scenes.PlaceTower).
 [Collection("engine")]
 public class FightTests
 {
@@ -12,18 +14,17 @@ public class FightTests
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
 	}
 
-	// An enemy of the mission's data standing still at pos (no path).
-	static BEEnemy Enemy(int id, Vector3 pos)
+	// An enemy standing still at pos (no path); an air one at its flying height.
+	static BEHealth Enemy(int id, float x, float z)
 	{
-		GameObject go = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(id).prefab, pos, Quaternion.identity);
-		BEEnemy enemy = go.GetComponent<BEEnemy>();
-		SceneGame.instance.EnemyAdd(enemy);
-		enemy.Init();
-		return enemy;
+		GameObject go = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(id).prefab, new Vector3(x, id == 2 ? 4 : 0, z), Quaternion.identity);
+		SceneGame.instance.EnemyAdd(go.GetComponent<BEEnemy>());
+		go.GetComponent<BEEnemy>().Init();
+		return go.GetComponent<BEHealth>();
 	}
 
 	[Fact]
-	public void TowerKillsTheWaveInItsRangeAndTheRewardsArePaid()
+	public void TowersKillTheWaveInTheirRangeAndTheRewardsArePaid()
 	{
 		Player.Host.Start("Mission1");
 		Player.Scenes.PlaceTower(TowerID.Rocket, new Vector3(0, 0, 5));
@@ -36,7 +37,6 @@ public class FightTests
 		Assert.Equal(10, SceneGame.Life.Target());
 	}
 
-	// Jeep 0 and Tank 1 are ground, Helicopter 2 air, Submarine 3 under water.
 	[Theory]
 	[InlineData(TowerID.Rocket, 2, 3)]
 	[InlineData(TowerID.Mine, 0, 2)]
@@ -47,22 +47,22 @@ public class FightTests
 	{
 		Player.Host.Start("Mission1");
 		BETurret turret = Player.Scenes.PlaceTower(tower, new Vector3(0, 0, -25));
-		BEEnemy other = Enemy(cannot, new Vector3(-5, cannot == 2 ? 4 : 0, -25));
+		BEHealth other = Enemy(cannot, -5, -25);
 		Player.Host.Exec("wait 3");
 		Assert.Null(turret.getGoTarget());
-		BEEnemy enemy = Enemy(can, new Vector3(5, can == 2 ? 4 : 0, -25));
+		BEHealth enemy = Enemy(can, 5, -25);
 		double gold = SceneGame.Gold.Target();
 		Player.Host.Exec("wait 20");
-		Assert.True(enemy.GetComponent<BEHealth>().dead);
+		Assert.True(enemy.dead);
 		Assert.Equal(gold + TDDatabase.GetEnemyDef(can).Reward, SceneGame.Gold.Target());
-		Assert.Equal(other.GetComponent<BEHealth>().healthMax, other.GetComponent<BEHealth>().health);
+		Assert.Equal(other.healthMax, other.health);
 	}
 
 	[Fact]
 	public void FrostLaserSlowsItsTargetUntilTheBeamEnds()
 	{
 		Player.Host.Start("Mission2");
-		BEEnemy jeep = Enemy(0, Vector3.zero);
+		BEEnemy jeep = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(0).prefab).GetComponent<BEEnemy>();
 		jeep.Init(GameObject.Find("Paths/PathAstar").GetComponent<BEPath>(), 1, 0);
 		BETurret turret = Player.Scenes.PlaceTower(TowerID.Laser, new Vector3(-18, 0, -7), TowerUpgradeType.Type2);
 		Player.Host.Exec("wait 0.5");
@@ -71,6 +71,21 @@ public class FightTests
 		UnityEngine.Object.Destroy(turret.gameObject);
 		Player.Host.Exec("wait 1");
 		Assert.Equal(6, ai.speed);
-		Assert.Equal(72, jeep.GetComponent<BEHealth>().health);
+		Assert.Equal(60 * 1.2f, jeep.GetComponent<BEHealth>().health);
+	}
+
+	[Fact]
+	public void LearnedUpgradesRaiseTheStatsTheTowerFightsWith()
+	{
+		Player.Host.Start("Mission1");
+		PlayerInfo.Instance.SetTowerUpgradeTypeLearned(TowerID.Rocket, TowerUpgradeType.Type1_Up1);
+		PlayerInfo.Instance.SetTowerUpgradeTypeLearned(TowerID.Rocket, TowerUpgradeType.Type2_Up1);
+		BETurret turret = Player.Scenes.PlaceTower(TowerID.Rocket, new Vector3(0, 0, -25));
+		Assert.Equal(12 * 1.1f, turret.GetStat(WeaponBuff.Stat.damage), 3);
+		Assert.Equal(8 * 1.15f, turret.GetStat(WeaponBuff.Stat.range), 3);
+		Assert.Equal(0.8f, turret.GetStat(WeaponBuff.Stat.rateOfFire), 3);
+		BEHealth tank = Enemy(1, 9.8f, -25);
+		Player.Host.Exec("wait 1");
+		Assert.Equal(200 - 12 * 1.1f, tank.health, 3);
 	}
 }

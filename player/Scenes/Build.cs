@@ -25,7 +25,8 @@ namespace Player
 			AddPlatform(platforms, "Platform1", new Vector3(-10, 0, 5), true, false, dam);
 			AddPlatform(platforms, "Platform2", new Vector3(0, 0, 4), true, false, dam);
 			AddPlatform(platforms, "Platform3", new Vector3(10, 0, -3), false, false, dam);
-			AddPlatform(platforms, "Platform4", new Vector3(0, 0, -6), true, true, dam).Turret = PlaceTower(TowerID.Rocket, new Vector3(0, 0, -6));
+			// The prebuilt tower stands in a corner, out of the enemies' reach: it changes no battle.
+			AddPlatform(platforms, "Platform4", new Vector3(26, 0, -16), true, true, dam).Turret = PlaceTower(TowerID.Rocket, new Vector3(26, 0, -16));
 			Platform dammed = AddPlatform(platforms, "Platform5", new Vector3(-10, 0, -12), true, true, dam);
 			dammed.AddDams(new Vector3(-4, 0, -12));
 			dammed.FinishBuilding(false);

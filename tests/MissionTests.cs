@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using BE;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("engine")]
+public class MissionTests
+{
+	const string Indicator0 = "click Canvas/PanelInGame/Indicators/Indicator0";
+
+	public MissionTests()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
+	}
+
+	// The first start loads this test's fresh PlayerPrefs; the mode is saved there for the second.
+	// The battle's statics are as after a game start.
+	static void Start(string mission, int mode = 0)
+	{
+		Player.Host.Start(mission);
+		PlayerInfo.Instance.Mode = mode;
+		PlayerInfo.Instance.SessionFails = 0;
+		SceneGame.InGame = false;
+		Player.Host.Start(mission);
+	}
+
+	static BEEnemy[] Enemies()
+	{
+		return GameObject.Find("Spawn").GetComponentsInChildren<BEEnemy>();
+	}
+
+	static string Text(string path)
+	{
+		return Engine.FindPath(path).GetComponent<Text>().text;
+	}
+
+	// Kills every enemy on the map each second, as towers would.
+	static void Defend(int seconds)
+	{
+		for (int i = 0; i < seconds; i++)
+		{
+			Player.Host.Exec("wait 1");
+			foreach (BEEnemy enemy in Enemies())
+				enemy.GetComponent<BEHealth>().OnDamage(10000, Vector3.zero, DamageType.Normal);
+		}
+	}
+
+	[Fact]
+	public void IndicatorShowsTheWaveThenStartsItWithTheEarlyBonus()
+	{
+		Start("Mission1");
+		Transform indicator = Engine.FindPath("Canvas/PanelInGame/Indicators/Indicator0");
+		Vector3 start = Camera.main.WorldToScreenPoint(GameObject.Find("Paths/PathRoad/Point0001").transform.position);
+		Assert.Equal(start.x, indicator.position.x, 1);
+		Player.Host.Exec(Indicator0);
+		Assert.Equal("Jeep x2", Text("Canvas/PanelInGame/WaveInfo/Name"));
+		Player.Host.Exec(Indicator0);
+		Assert.Equal(1, BESpawn.instance.GetWaveID());
+		Assert.Equal(100 + 16, SceneGame.Gold.Target());
+		Player.Host.Exec("wait 2");
+		Assert.Equal(2, Enemies().Length);
+		Assert.Equal(2, Engine.FindPath("Canvas/PanelInGame/HealthBars").childCount);
+		Assert.Equal("Wave 1/3", Text("Canvas/PanelOverlay/LabelWave/Text"));
+	}
+
+	[Fact]
+	public void KilledEnemyPaysItsRewardAndOneReachingTheEndCostsALife()
+	{
+		Start("Mission1");
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 2");
+		BEHealth jeep = Enemies()[0].GetComponent<BEHealth>();
+		jeep.OnDamage(60, Vector3.zero, DamageType.Normal);
+		Assert.Equal(116 + 5, SceneGame.Gold.Target());
+		Assert.False(jeep.gameObject.activeSelf);
+		Player.Host.Exec("wait 16");
+		Assert.Equal(9, SceneGame.Life.Target());
+		Assert.Empty(Enemies());
+	}
+
+	[Fact]
+	public void LastWaveClearedGivesVictoryWithStarsAndCreditsSaved()
+	{
+		Start("Mission1");
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Defend(70);
+		Assert.Equal("VICTORY", Text("Canvas/UIResult/Dialog/Title"));
+		// 3 stars (no life lost): 10 / 2 × 3 × 4 = 60, and 2 waves passed × 5.
+		Assert.Equal("70", Text("Canvas/UIResult/Dialog/Earned"));
+		int credits = PlayerInfo.Instance.Credits;
+		Assert.True(credits >= 70);
+		Player.Host.Start("Mission1");
+		Assert.Equal(3, BESetting.SceneScore[0]);
+		Assert.Equal(1, BESetting.SceneClearCount);
+		Assert.Equal(credits, PlayerInfo.Instance.Credits);
+	}
+
+	[Fact]
+	public void LivesAtZeroGiveDefeatWithCreditsForTheWavesPassed()
+	{
+		Start("Mission2");
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 19");
+		Assert.Equal("DEFEAT", Text("Canvas/UIResult/Dialog/Title"));
+		Assert.Equal(0, SceneGame.Life.Target());
+		Assert.Equal(2, BESpawn.instance.GetWaveID());
+		Assert.Equal((2 - 1) * BESetting.LooseWaveCost, PlayerInfo.Instance.Credits);
+		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
+	public void WavesStartByThemselvesOnceInGameAndTheBonusShrinksWithTheTimeSpent()
+	{
+		Start("Mission1");
+		Player.Host.Exec("wait 40");
+		Assert.Equal(0, BESpawn.instance.GetWaveID());
+		Player.Host.Exec("click Canvas/PanelInGame/WaveInfo/ButtonGotIt");
+		Player.Host.Exec("wait 15");
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Assert.Equal(100 + 8, SceneGame.Gold.Target());
+		Player.Host.Exec("wait 20");
+		Assert.Equal(2, BESpawn.instance.GetWaveID());
+		Assert.Equal(100 + 8, SceneGame.Gold.Target());
+	}
+
+	[Fact]
+	public void HardModeScalesHitPointsAndGivesThreeLivesAndFourStars()
+	{
+		Start("Mission2", 1);
+		Assert.Equal(3, SceneGame.Life.Target());
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec(Indicator0);
+		Player.Host.Exec("wait 1");
+		Assert.Equal(200 * 1.2f * 1.5f, Enemies()[0].GetComponent<BEHealth>().health, 1);
+		Defend(70);
+		Assert.Equal(4, BESetting.SceneScore[1]);
+	}
+
+	[Fact]
+	public void EnemiesTransferToAnotherPathOrLoopOnTheirs()
+	{
+		Start("Mission1");
+		BEEnemy jeep = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(0).prefab).GetComponent<BEEnemy>();
+		jeep.Init(GameObject.Find("Paths/PathSide").GetComponent<BEPath>(), 0, 0);
+		Player.Host.Exec("wait 8");
+		BEPathFollower follower = jeep.GetComponent<BEPathFollower>();
+		Assert.Equal("PathRoad", follower.Path.name);
+		Assert.True(follower.DespawnMoveFlag);
+		Assert.True(jeep.transform.position.x > 20);
+
+		Start("Mission2");
+		BEEnemy submarine = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(3).prefab).GetComponent<BEEnemy>();
+		submarine.Init(GameObject.Find("Paths/PathLoop").GetComponent<BEPath>(), 1, 0);
+		Player.Host.Exec("wait 40");
+		Assert.False(submarine.GetComponent<BEPathFollower>().DespawnMoveFlag);
+		Assert.InRange(submarine.transform.position.x, -12, 12);
+	}
+}
