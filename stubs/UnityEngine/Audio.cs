@@ -48,9 +48,7 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; bools.TryGetValue(name, out v); return v; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
 	}
 
 	public sealed class Animation : Behaviour
@@ -62,8 +60,6 @@ namespace UnityEngine
 			current = animation;
 			return true;
 		}
-
-		public bool IsPlaying(string name) { return current == name; }
 	}
 
 	public sealed class AnimationClip : Object
