@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Purchasing;
 
 // The main menu's difficulty marks and its donate and exchange windows.
 public class MenuLogic : MonoBehaviour
@@ -30,5 +31,16 @@ public class MenuLogic : MonoBehaviour
 	public void WindowExchangeOpen()
 	{
 		windowExchange.SetActive(true);
+	}
+
+	// Both windows sell through the store's billing: crystals in the donate window, credits in the exchange.
+	public void Donate(int crystals)
+	{
+		Billing.Purchase("crystals_" + crystals, paid => { if (paid) PlayerInfo.Instance.Hard += crystals; });
+	}
+
+	public void Exchange(int credits)
+	{
+		Billing.Purchase("credits_" + credits, paid => { if (paid) PlayerInfo.Instance.Credits += credits; });
 	}
 }

@@ -133,7 +133,7 @@ public class DialogTests
 		Assert.Contains("wave 2 of 3", Exec("text Canvas/UIResultRetry"));
 		Exec("click Canvas/UIResultRetry/Dialog/ButtonBuy");
 		Assert.True(Active("Canvas/UIBattleHard"));
-		Exec("click Canvas/UIBattleHard/ButtonClose");
+		Assert.Contains("unpaid", Exec("click Canvas/UIBattleHard/ButtonPack1", "click Canvas/UIBattleHard/ButtonClose"));
 		Assert.Equal(0, PlayerInfo.Instance.Hard);
 		Assert.True(Active("Canvas/UIResultRetry"));
 

@@ -129,6 +129,8 @@ public class MenuShopTests : IDisposable
 		Assert.False(PlayerInfo.Instance.HaveTowerUpgradeType(TowerID.Rocket, TowerUpgradeType.Type2));
 		Assert.True(Go("Canvas/Donate").activeSelf);
 		Assert.False(Go("Canvas/Exchange").activeSelf);
+		Assert.Contains("unpaid", Exec("click Canvas/Donate/ButtonPack50"));
+		Assert.Equal(0, PlayerInfo.Instance.Hard);
 	}
 
 	[Fact]

@@ -70,11 +70,19 @@ namespace Player
 			retry.ButtonBuy = Button("ButtonBuy", offer, retry.OnButtonRetry).gameObject;
 			retry.priceField = Label("Price", retry.ButtonBuy);
 			retry.price = BESetting.PriceRetry;
+			retry.price = BESetting.PriceRetry;
 			retry.ButtonClose = Button("ButtonClose", offer, retry.OnButtonClose, "NO, THANKS").gameObject;
 			retry.retrySound = new AudioClip { name = "Retry" };
 
 			UIBattleHard shop = UI("UIBattleHard", canvas, typeof(Image)).AddComponent<UIBattleHard>();
 			shop.hardText = Label("Hard", shop.gameObject);
+			shop.products = new[] { "crystals_50", "crystals_150" };
+			shop.amounts = new[] { 50, 150 };
+			for (int i = 0; i < shop.products.Length; i++)
+			{
+				int pack = i;
+				Button("ButtonPack" + (i + 1), shop.gameObject, () => shop.Buy(pack), "+" + shop.amounts[i]);
+			}
 			Button("ButtonClose", shop.gameObject, shop.Close, "CLOSE");
 
 			SharingUI sharing = UI("Sharing", canvas, typeof(Image)).AddComponent<SharingUI>();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Analytics and UnityEngine.Advertisements (services not available: events are logged, ads are never ready unless a test says so).
+// Stand-in for UnityEngine.Analytics, UnityEngine.Advertisements and the store's billing (services not available: events are logged, ads are never ready and purchases never paid unless a test says so).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,6 +49,20 @@ namespace UnityEngine.Advertisements
 		{
 			if (showOptions != null && showOptions.resultCallback != null)
 				showOptions.resultCallback(TestReady ? TestResult : ShowResult.Failed);
+		}
+	}
+}
+
+namespace UnityEngine.Purchasing
+{
+	public static class Billing
+	{
+		public static bool TestPaid;
+
+		public static void Purchase(string productId, Action<bool> paid)
+		{
+			Debug.Log("Billing " + productId + (TestPaid ? ": paid" : ": unpaid"));
+			paid(TestPaid);
 		}
 	}
 }
