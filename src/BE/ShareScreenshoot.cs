@@ -1,7 +1,7 @@
 using UnityEngine;
-using BE;
 
-// Takes the screenshot that the result screen offers to share, when the mission is won.
+// Holds the screenshot that the result screen offers to share. The renderer is not rebuilt here, so no
+// screenshot is taken and the share button stays hidden.
 public class ShareScreenshoot : MonoBehaviour
 {
 	public static ShareScreenshoot Instance;
@@ -11,11 +11,5 @@ public class ShareScreenshoot : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-	}
-
-	void Update()
-	{
-		if (ScreenShoot == null && SceneGame.instance.StageClear)
-			ScreenShoot = new Texture2D(Screen.width, Screen.height) { name = "Screenshot" };
 	}
 }
