@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using BE;
 
-// The player's profile. Currencies, difficulty, support, booty, quality, ability charges and learned
+// The player's profile. Currencies, difficulty, support, booty (banked and of the mission), quality, ability charges and learned
 // tower upgrades are kept in PlayerPrefs; the rest lasts for the session.
 public class PlayerInfo
 {
@@ -16,9 +16,9 @@ public class PlayerInfo
 	public int Support { get { return PlayerPrefs.GetInt("Support", 0); } set { Set("Support", value); } }
 	public int SupportHintShown { get { return PlayerPrefs.GetInt("SupportHintShown", 0); } set { Set("SupportHintShown", value); } }
 	public int BootyCount { get { return PlayerPrefs.GetInt("BootyCount", 0); } set { Set("BootyCount", value); } }
+	public int BootyCountInGame { get { return PlayerPrefs.GetInt("BootyCountInGame", 0); } set { Set("BootyCountInGame", value); } }
 	public int Quality { get { return PlayerPrefs.GetInt("Quality", 0); } set { Set("Quality", value); } }
 
-	public int BootyCountInGame;
 	public int SessionFails;
 	public bool NewMissionPassed;
 	public int NewStarsAdded;
