@@ -122,6 +122,7 @@ public class MenuShopTests : IDisposable
 		Exec("click Canvas/Upgrades/ButtonBuy");
 		Assert.Equal(20, PlayerInfo.Instance.Credits);
 		Assert.Equal("Level1", Go("Canvas/Upgrades/Tree/Type1Up/Levels").GetComponent<Image>().sprite.name);
+		Assert.Equal("160", Text("Canvas/Upgrades/Info/Price/Text"));
 
 		Exec("click Canvas/Upgrades/Tree/Type2");
 		Exec("click Canvas/Upgrades/ButtonBuy");

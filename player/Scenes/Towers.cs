@@ -186,15 +186,18 @@ namespace Player
 			foreach (TowerDef def in upgrades)
 				def.SellPrice = (price + def.UpgradePrice) / 2;
 			bool overdrive = upgrades.Length > 2;
-			tower.upgrades = new TowerUpgrade[overdrive ? 6 : 4];
+			tower.upgrades = new TowerUpgrade[overdrive ? 9 : 6];
 			tower.upgrades[0] = new TowerUpgrade { type = TowerUpgradeType.Type1, cost = 100 };
 			tower.upgrades[1] = new TowerUpgrade { type = TowerUpgradeType.Type2, cost = 150 };
-			tower.upgrades[2] = new TowerUpgrade { type = TowerUpgradeType.Type1_Up1, cost = 80, value = 10, stat = WeaponBuff.Stat.damage };
-			tower.upgrades[3] = new TowerUpgrade { type = TowerUpgradeType.Type2_Up1, cost = 80, value = 15, stat = WeaponBuff.Stat.range };
+			tower.upgrades[2] = new TowerUpgrade { type = TowerUpgradeType.Type1_Up1, cost = 80, value = 10, stat = WeaponBuff.Stat.damage, next = TowerUpgradeType.Type1_Up2 };
+			tower.upgrades[3] = new TowerUpgrade { type = TowerUpgradeType.Type2_Up1, cost = 80, value = 15, stat = WeaponBuff.Stat.range, next = TowerUpgradeType.Type2_Up2 };
+			tower.upgrades[4] = new TowerUpgrade { type = TowerUpgradeType.Type1_Up2, cost = 160, value = 10, stat = WeaponBuff.Stat.damage };
+			tower.upgrades[5] = new TowerUpgrade { type = TowerUpgradeType.Type2_Up2, cost = 160, value = 15, stat = WeaponBuff.Stat.range };
 			if (overdrive)
 			{
-				tower.upgrades[4] = new TowerUpgrade { type = TowerUpgradeType.Overdrive, cost = 250 };
-				tower.upgrades[5] = new TowerUpgrade { type = TowerUpgradeType.Overdrive_Up1, cost = 120, value = 20, stat = WeaponBuff.Stat.rateOfFire };
+				tower.upgrades[6] = new TowerUpgrade { type = TowerUpgradeType.Overdrive, cost = 250 };
+				tower.upgrades[7] = new TowerUpgrade { type = TowerUpgradeType.Overdrive_Up1, cost = 120, value = 20, stat = WeaponBuff.Stat.rateOfFire, next = TowerUpgradeType.Overdrive_Up2 };
+				tower.upgrades[8] = new TowerUpgrade { type = TowerUpgradeType.Overdrive_Up2, cost = 240, value = 20, stat = WeaponBuff.Stat.rateOfFire };
 			}
 			return tower;
 		}

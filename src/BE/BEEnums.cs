@@ -40,6 +40,9 @@ namespace BE
 		Type1_Up1 = 4,
 		Type2_Up1 = 5,
 		Overdrive_Up1 = 6,
+		Type1_Up2 = 7,
+		Type2_Up2 = 8,
+		Overdrive_Up2 = 9,
 	}
 
 	public enum TowerID
