@@ -40,7 +40,9 @@ namespace BE
 			wave.PrepareRatio = Mathf.Min(1f, wave.PrepareRatio + Time.deltaTime / wave.PrepareTime);
 			if (wave.AutoStartWave && wave.PrepareRatio >= 1f)
 			{
-				SceneGame.instance.hideWaveInfo();
+				// Only an open wave info panel is closed: another modal (the build menu) stays.
+				if (GameObject.Find("Canvas/PanelInGame/WaveInfo"))
+					SceneGame.instance.hideWaveInfo();
 				WaveStart();
 				SceneGame.instance.OnWaveStart(WaveID);
 			}
