@@ -29,6 +29,7 @@ namespace BE
 		void Start()
 		{
 			ShowIndicators();
+			SceneGame.instance.UpdateWaveText();
 		}
 
 		void Update()
