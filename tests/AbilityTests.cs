@@ -6,15 +6,10 @@ using UnityEngine;
 using Xunit;
 
 [Collection("engine")]
-public class AbilityTests
+public class AbilityTests : PlayerTest
 {
 	const int Jeep = 0, Tank = 1, Helicopter = 2, Submarine = 3;
 	const string Bar = "Canvas/PanelInGame/Abilities/Bar/";
-
-	public AbilityTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
 
 	static BEEnemy Enemy(int id, Vector3 pos)
 	{
@@ -42,8 +37,8 @@ public class AbilityTests
 
 	static void Use(int slot, Vector3 p)
 	{
-		Player.Host.Exec("click " + Bar + "Ability" + (slot + 1));
-		Player.Host.Exec("drag 100 650 " + DropPoint(p));
+		Exec("click " + Bar + "Ability" + (slot + 1));
+		Exec("drag 100 650 " + DropPoint(p));
 	}
 
 	[Fact]
@@ -51,40 +46,40 @@ public class AbilityTests
 	{
 		Player.Host.Start("Mission1");
 		BEEnemy tank = Enemy(Tank, new Vector3(3, 0, 8));
-		Player.Host.Exec("click " + Bar + "Ability1");
+		Exec("click " + Bar + "Ability1");
 		Assert.Equal(0.25f, Time.timeScale);
 		Assert.True(AbilityManager.Instance.stopTargetArea.activeSelf);
-		Player.Host.Exec("drag 100 650 " + DropPoint(new Vector3(3, 0, 8)));
+		Exec("drag 100 650 " + DropPoint(new Vector3(3, 0, 8)));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(2, Slot(0).GetCount());
 		Assert.False(Slot(0).button.interactable);
-		Player.Host.Exec("wait 2.5");
+		Exec("wait 2.5");
 		// Each rocket: damageDirect 30 plus 0.2 of the tank's 200.
 		Assert.Equal(130, Health(tank), 1);
-		Player.Host.Exec("wait 4");
+		Exec("wait 4");
 		Assert.True(tank.GetComponent<BEHealth>().dead);
 		Assert.Equal("x2", Slot(0).countText.text);
 
 		// Released over the stop area, the marker goes back and nothing is spent.
-		Player.Host.Exec("click " + Bar + "Ability1");
-		Player.Host.Exec("drag 100 650 1130 70");
+		Exec("click " + Bar + "Ability1");
+		Exec("drag 100 650 1130 70");
 		Assert.Equal(2, Slot(0).GetCount());
 		Assert.True(Slot(0).button.interactable);
 		Assert.True(AbilityManager.Instance.abilitysObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 
 		double gold = SceneGame.Gold.Target(), life = SceneGame.Life.Target();
-		Player.Host.Exec("click " + Bar + "Ability2");
+		Exec("click " + Bar + "Ability2");
 		Assert.Equal(gold + 50, SceneGame.Gold.Target());
 		Assert.Equal(life + 1, SceneGame.Life.Target());
 		Assert.Equal(1, Slot(1).GetCount());
-		Player.Host.Exec("wait 5");
+		Exec("wait 5");
 		Assert.False(Slot(1).button.interactable);
-		Player.Host.Exec("wait 5.1");
+		Exec("wait 5.1");
 		Assert.True(Slot(1).button.interactable);
-		Player.Host.Exec("click " + Bar + "Ability2");
+		Exec("click " + Bar + "Ability2");
 		Assert.Equal("x0", Slot(1).countText.text);
-		Player.Host.Exec("wait 11");
+		Exec("wait 11");
 		Assert.False(Slot(1).button.interactable);
 	}
 
@@ -101,7 +96,7 @@ public class AbilityTests
 		Player.Host.Start("Mission3");
 		Assert.Equal(new[] { "Laser", "Mine", "Fence" }, Array.ConvertAll(AbilityManager.Instance.abilityButtons, b => b.targetAreaPrefab.name));
 		TimeMachine.Instance.SetEvent(TimeMachine.EventState.freeze);
-		Player.Host.Exec("click " + Bar + "Ability1");
+		Exec("click " + Bar + "Ability1");
 		Assert.True(AbilityManager.Instance.abilitysObject.activeSelf);
 		Assert.Null(GameObject.Find("Laser(Clone)"));
 	}
@@ -120,7 +115,7 @@ public class AbilityTests
 		BEEnemy tank = Enemy(Tank, new Vector3(3, 0, 8)), helicopter = Enemy(Helicopter, new Vector3(-3, 4, 8));
 		Use(1, new Vector3(0, 0, 8));
 		Assert.Equal(2, Slot(1).GetCount());
-		Player.Host.Exec("wait 3");
+		Exec("wait 3");
 		Assert.Equal(20, Health(helicopter), 1);
 		Assert.Equal(140, Health(tank), 1);
 		Assert.Equal(150, Health(submarine));
@@ -137,9 +132,9 @@ public class AbilityTests
 		submarine.GetComponent<BEPathFollower>().Init(GameObject.Find("PathAstar").GetComponent<BEPath>(), 0);
 		AIPath ai = submarine.GetComponent<AIPath>();
 		Assert.Equal(4, ai.speed);
-		Player.Host.Exec("wait 6");
+		Exec("wait 6");
 		Assert.Equal(1.6f, ai.speed, 3);
-		Player.Host.Exec("wait 12");
+		Exec("wait 12");
 		Assert.Equal(4, ai.speed);
 	}
 
@@ -149,14 +144,14 @@ public class AbilityTests
 		Player.Host.Start("Mission3");
 		BEEnemy first = Enemy(Tank, new Vector3(0, 0, 8)), second = Enemy(Tank, new Vector3(8, 0, 8));
 		Use(0, new Vector3(0, 0, 8));
-		Player.Host.Exec("wait 2.5");
+		Exec("wait 2.5");
 		Assert.True(Health(first) < 200);
 		Assert.Equal(200, Health(second));
 		Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 8)), to = Camera.main.WorldToScreenPoint(new Vector3(8, 0, 8));
-		Player.Host.Exec(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
-		Player.Host.Exec("wait 2");
+		Exec(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
+		Exec("wait 2");
 		Assert.True(Health(second) < 200);
-		Player.Host.Exec("wait 3");
+		Exec("wait 3");
 		Assert.Null(GameObject.Find("BeamTarget"));
 	}
 
@@ -167,7 +162,7 @@ public class AbilityTests
 		Use(1, new Vector3(0, 0, 8));
 		GameObject mines = GameObject.Find("Mine(Clone)");
 		BEEnemy onMain = Enemy(Tank, mines.transform.Find("Mine").position), onSub = Enemy(Tank, mines.transform.Find("SubMine1").position);
-		Player.Host.Exec("wait 0.5");
+		Exec("wait 0.5");
 		// damageDirect 40 and 0.2 of 200; a sub-mine scales both by 0.3.
 		Assert.Equal(120, Health(onMain), 1);
 		Assert.Equal(176, Health(onSub), 1);
@@ -175,9 +170,9 @@ public class AbilityTests
 
 		Use(2, new Vector3(0, 0, 14));
 		BEEnemy jeep = Enemy(Jeep, GameObject.Find("Fence(Clone)").transform.Find("Barrier1").position);
-		Player.Host.Exec("wait 0.5");
+		Exec("wait 0.5");
 		Assert.False(jeep.GetComponent<BEPathFollower>().enabled);
-		Player.Host.Exec("wait 1.2");
+		Exec("wait 1.2");
 		Assert.True(jeep.GetComponent<BEPathFollower>().enabled);
 	}
 }

@@ -8,13 +8,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("engine")]
-public class AchievementTests
+public class AchievementTests : PlayerTest
 {
-	public AchievementTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
-
 	// The player's templates: 1 Hunter (kills, 5, reusable, auto 100), 2 Tactician ("UseAbility", 3, claim 150),
 	// 3 Architect ("ShowMenu", 2, auto 50), 4 Collector (completions, 3, claim 200); 5 is disabled.
 	static AchievementsManager Manager { get { return AchievementsManager.Instance; } }
@@ -37,12 +32,12 @@ public class AchievementTests
 		Player.Host.Start("Stage");
 		AchievementsManager manager = Manager;
 		SceneManager.LoadScene("Mission1");
-		Player.Host.Exec("wait 0.1");
+		Exec("wait 0.1");
 		Assert.Same(manager, Manager);
 		Player.Scenes.PlaceTower(TowerID.Rocket, new Vector3(0, 0, 5));
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
-		Assert.Contains("Achevement Hunter ++", Player.Host.Exec("wait 15"));
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Assert.Contains("Achevement Hunter ++", Exec("wait 15"));
 		int kills = Counter(1);
 		Assert.True(kills > 0);
 		int credits = PlayerInfo.Instance.Credits;
@@ -51,13 +46,13 @@ public class AchievementTests
 		Assert.Equal(credits + 50, PlayerInfo.Instance.Credits);
 
 		SceneManager.LoadScene("Stage");
-		Player.Host.Exec("wait 0.1");
+		Exec("wait 0.1");
 		Assert.Same(manager, Manager);
 		Assert.True(((TDGAchievementsManager)manager).button.enabled);
-		Player.Host.Exec("click Canvas/ButtonAchievements");
-		Assert.Contains("Use abilities in battle 3/3", Player.Host.Exec("text Canvas/Achievements/Achievement2"));
-		Player.Host.Exec("click Canvas/Achievements/Achievement2/ButtonClaim");
-		Assert.Contains("not clickable", Player.Host.Exec("click Canvas/Achievements/Achievement2/ButtonClaim"));
+		Exec("click Canvas/ButtonAchievements");
+		Assert.Contains("Use abilities in battle 3/3", Exec("text Canvas/Achievements/Achievement2"));
+		Exec("click Canvas/Achievements/Achievement2/ButtonClaim");
+		Refused("click Canvas/Achievements/Achievement2/ButtonClaim", "not clickable");
 		Assert.Equal(credits + 200, PlayerInfo.Instance.Credits);
 		Assert.False(((TDGAchievementsManager)manager).button.enabled);
 

@@ -6,14 +6,9 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("engine")]
-public class BuildTests
+public class BuildTests : PlayerTest
 {
 	const string Band = "Canvas/UICirclePopup/Band/";
-
-	public BuildTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
 
 	static void Start(int gold = 100, bool fromMenu = false)
 	{
@@ -35,22 +30,22 @@ public class BuildTests
 
 	static void Tap(string platform)
 	{
-		Player.Host.Exec("tap " + Screen(Platform(platform).transform.position));
-		Player.Host.Exec("wait 0.2");
+		Exec("tap " + Screen(Platform(platform).transform.position));
+		Exec("wait 0.2");
 	}
 
 	static void Close()
 	{
-		Player.Host.Exec("click Canvas/UICirclePopup/ButtonBand");
-		Player.Host.Exec("wait 0.5");
+		Exec("click Canvas/UICirclePopup/ButtonBand");
+		Exec("wait 0.5");
 	}
 
 	// The first click selects the button and shows its info, the second applies it.
 	static void Apply(string button)
 	{
-		Player.Host.Exec("click " + Band + button);
-		Player.Host.Exec("click " + Band + button);
-		Player.Host.Exec("wait 0.5");
+		Exec("click " + Band + button);
+		Exec("click " + Band + button);
+		Exec("wait 0.5");
 	}
 
 	static bool Has(string button)
@@ -67,8 +62,8 @@ public class BuildTests
 	static void DragDams(Vector3 to)
 	{
 		Vector3 from = Engine.FindPath(Band + "damDrag240").position;
-		Player.Host.Exec("drag " + (int)from.x + " " + (int)from.y + " " + Screen(to));
-		Player.Host.Exec("wait 0.1");
+		Exec("drag " + (int)from.x + " " + (int)from.y + " " + Screen(to));
+		Exec("wait 0.1");
 	}
 
 	[Fact]
@@ -76,11 +71,11 @@ public class BuildTests
 	{
 		Start(200);
 		Tap("Platform2");
-		Player.Host.Exec("click " + Band + "towerBuild0");
+		Exec("click " + Band + "towerBuild0");
 		Assert.Equal("Rocket tower", Text("BuildInfo/Header/Title").text);
 		Assert.Equal("8", Text("BuildInfo/StatsTable/RadVal").text);
-		Player.Host.Exec("click " + Band + "towerBuild0");
-		Player.Host.Exec("wait 0.5");
+		Exec("click " + Band + "towerBuild0");
+		Exec("wait 0.5");
 		BETurret tower = Platform("Platform2").Turret;
 		Assert.Equal((int)TowerID.Rocket, tower.Type);
 		Assert.False(tower.PreviewMode);

@@ -8,20 +8,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("engine")]
-public class DialogTests
+public class DialogTests : PlayerTest
 {
 	const string Option = "Canvas/UIOption/Dialog/", Tutorial = "Canvas/UIInstruction/Dialog/", Result = "Canvas/UIResult/Dialog/";
 	const string Indicator0 = "click Canvas/PanelInGame/Indicators/Indicator0";
-
-	public DialogTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
-
-	static string Exec(params string[] lines)
-	{
-		return string.Concat(lines.Select(Player.Host.Exec));
-	}
 
 	static bool Active(string path)
 	{

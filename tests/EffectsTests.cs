@@ -7,20 +7,15 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("engine")]
-public class EffectsTests
+public class EffectsTests : PlayerTest
 {
-	public EffectsTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
-
 	[Fact]
 	public void WheelAndPinchZoomAndTiltTheCameraAndTheHudButtonResetsIt()
 	{
 		Player.Host.Start("Mission1");
 		Camera cam = Camera.main;
 		Vector3 start = cam.transform.position;
-		Player.Host.Exec("scroll 1");
+		Exec("scroll 1");
 		Assert.Equal(57.5f, cam.fieldOfView, 3);
 		Assert.Equal(60 - 2.5f / 3, cam.transform.rotation.eulerAngles.x, 2);
 		// Fingers 180 px apart move to 200: zoom in by 20 * 0.5 degrees, tilt by a third of that.
@@ -30,10 +25,10 @@ public class EffectsTests
 		Input.SetTouches();
 		Assert.Equal(47.5f, cam.fieldOfView, 3);
 		Assert.InRange(cam.transform.rotation.eulerAngles.x, 55.8f, 55.9f);
-		Player.Host.Exec("scroll 10");
+		Exec("scroll 10");
 		Assert.Equal(30, cam.fieldOfView, 3);
 		Assert.Equal(50, cam.transform.rotation.eulerAngles.x, 2);
-		Player.Host.Exec("click Canvas/PanelInGame/ButtonResetCamera");
+		Exec("click Canvas/PanelInGame/ButtonResetCamera");
 		Assert.Equal(60, cam.transform.rotation.eulerAngles.x, 2);
 		Assert.Equal(start, cam.transform.position);
 	}
@@ -43,10 +38,10 @@ public class EffectsTests
 	{
 		Player.Host.Start("Stage");
 		Transform cam = Camera.main.transform, model = GameObject.Find("Showcase/Model").transform;
-		Player.Host.Exec("wait 1.5");
+		Exec("wait 1.5");
 		Assert.Equal(Mathf.Sin(Time.time), model.localPosition.y, 3);
 		Assert.InRange(cam.position.y, 10.2f, 10 + model.position.y);
-		Player.Host.Exec("key Escape");
+		Exec("key Escape");
 		Assert.True(Engine.Quitting);
 	}
 
@@ -54,8 +49,8 @@ public class EffectsTests
 	public void TapOnTheSignLoadsItsSceneAndADestroyedExecutorRunsItsActionsUnlessQuitting()
 	{
 		Player.Host.Start("Mission1");
-		Player.Host.Exec("tap " + Player.Host.Exec("where SignMenu").Trim());
-		Player.Host.Exec("wait 0.1");
+		Exec("tap " + Exec("where SignMenu").Trim());
+		Exec("wait 0.1");
 		Assert.Equal("Stage", SceneManager.GetActiveScene().name);
 
 		foreach (bool quit in new[] { false, true })
@@ -64,7 +59,7 @@ public class EffectsTests
 			GameObject go = GameObject.Find("StopCamera");
 			go.AddComponent<LoadLevelAction>().levelName = "Stage";
 			if (quit)
-				Player.Host.Exec("quit");
+				Exec("quit");
 			// At quit the player destroys every object, as Unity does.
 			UnityEngine.Object.Destroy(go);
 			Engine.Frame();
@@ -77,27 +72,27 @@ public class EffectsTests
 	public void WakeFadesInAndStaysBehindADeadEnemyTrailEasesItsTintAndFogAndPathScroll()
 	{
 		Player.Host.Start("Mission1");
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
-		Player.Host.Exec("wait 1");
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Exec("wait 1");
 		BEEnemy jeep = GameObject.Find("Spawn").GetComponentsInChildren<BEEnemy>()[0];
 		WaveParticles wake = jeep.GetComponentInChildren<WaveParticles>();
 		float dissolve = wake.particlesRend[0].material.GetFloat(Shader.PropertyToID("_DissolveIntensity"));
 		Assert.InRange(dissolve, 0.1f, 0.9f);
-		Player.Host.Exec("wait 0.5");
+		Exec("wait 0.5");
 		Assert.True(wake.particlesRend[0].material.GetFloat(Shader.PropertyToID("_DissolveIntensity")) > dissolve);
 
 		jeep.GetComponent<BEHealth>().OnDamage(10000, Vector3.zero, DamageType.Normal);
 		Assert.Null(wake.transform.parent);
 		Assert.False(wake.GetComponent<ParticleSystem>().isPlaying);
-		Player.Host.Exec("wait 3.1");
+		Exec("wait 3.1");
 		Assert.Equal(jeep.transform, wake.transform.parent);
 		Assert.True(wake.GetComponent<ParticleSystem>().isPlaying);
 
 		float fog = Shader.GetGlobalFloat("fogUV");
 		Material road = GameObject.Find("Paths/PathRoad").GetComponent<Renderer>().materials[0];
 		float uv = road.GetTextureOffset("_MainTex").y;
-		Player.Host.Exec("wait 1");
+		Exec("wait 1");
 		Assert.Equal(fog + 0.03f, Shader.GetGlobalFloat("fogUV"), 2);
 		Assert.Equal(uv - 4, road.GetTextureOffset("_MainTex").y, 1);
 		Assert.Equal(12, GameObject.Find("Paths/PathRoad").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
@@ -106,11 +101,11 @@ public class EffectsTests
 		TrailRenderer trail = null;
 		for (int i = 0; i < 30 && trail == null; i++)
 		{
-			Player.Host.Exec("wait 0.5");
+			Exec("wait 0.5");
 			trail = Engine.Roots().Where(r => r.name.StartsWith("BulletRocket") && r.activeSelf).Select(r => r.GetComponentInChildren<TrailRenderer>()).FirstOrDefault();
 		}
 		Color tint = trail.material.GetColor("_TintColor");
-		Player.Host.Exec("wait 0.2");
+		Exec("wait 0.2");
 		Color later = trail.material.GetColor("_TintColor");
 		Assert.True(later.g < tint.g && later.a < tint.a && later.r == 1);
 	}

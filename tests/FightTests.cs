@@ -7,13 +7,8 @@ using Xunit;
 // Towers fight (issue 5). Enemies of Mission1's data: Jeep 0 and Tank 1 (ground), Helicopter 2 (air),
 // Submarine 3. Towers stand in the scene as prebuilt ones (Scenes.PlaceTower).
 [Collection("engine")]
-public class FightTests
+public class FightTests : PlayerTest
 {
-	public FightTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
-
 	// An enemy standing still at pos (no path); an air one at its flying height.
 	static BEHealth Enemy(int id, float x, float z)
 	{
@@ -29,10 +24,10 @@ public class FightTests
 		Player.Host.Start("Mission1");
 		Player.Scenes.PlaceTower(TowerID.Rocket, new Vector3(0, 0, 5));
 		Player.Scenes.PlaceTower(TowerID.Laser, new Vector3(-8, 0, 5));
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
-		Player.Host.Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
+		Exec("click Canvas/PanelInGame/Indicators/Indicator0");
 		double gold = SceneGame.Gold.Target();
-		Player.Host.Exec("wait 15");
+		Exec("wait 15");
 		Assert.Equal(gold + 2 * TDDatabase.GetEnemyDef(0).Reward, SceneGame.Gold.Target());
 		Assert.Equal(10, SceneGame.Life.Target());
 	}
@@ -48,11 +43,11 @@ public class FightTests
 		Player.Host.Start("Mission1");
 		BETurret turret = Player.Scenes.PlaceTower(tower, new Vector3(0, 0, -25));
 		BEHealth other = Enemy(cannot, -5, -25);
-		Player.Host.Exec("wait 3");
+		Exec("wait 3");
 		Assert.Null(turret.getGoTarget());
 		BEHealth enemy = Enemy(can, 5, -25);
 		double gold = SceneGame.Gold.Target();
-		Player.Host.Exec("wait 20");
+		Exec("wait 20");
 		Assert.True(enemy.dead);
 		Assert.Equal(gold + TDDatabase.GetEnemyDef(can).Reward, SceneGame.Gold.Target());
 		Assert.Equal(other.healthMax, other.health);
@@ -65,11 +60,11 @@ public class FightTests
 		BEEnemy jeep = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(0).prefab).GetComponent<BEEnemy>();
 		jeep.Init(GameObject.Find("Paths/PathAstar").GetComponent<BEPath>(), 1, 0);
 		BETurret turret = Player.Scenes.PlaceTower(TowerID.Laser, new Vector3(-18, 0, -7), TowerUpgradeType.Type2);
-		Player.Host.Exec("wait 0.5");
+		Exec("wait 0.5");
 		AIPath ai = jeep.GetComponent<AIPath>();
 		Assert.Equal(3, ai.speed);
 		UnityEngine.Object.Destroy(turret.gameObject);
-		Player.Host.Exec("wait 1");
+		Exec("wait 1");
 		Assert.Equal(6, ai.speed);
 		Assert.Equal(60 * 1.2f, jeep.GetComponent<BEHealth>().health);
 	}
@@ -85,7 +80,7 @@ public class FightTests
 		Assert.Equal(8 * 1.15f, turret.GetStat(WeaponBuff.Stat.range), 3);
 		Assert.Equal(0.8f, turret.GetStat(WeaponBuff.Stat.rateOfFire), 3);
 		BEHealth tank = Enemy(1, 9.8f, -25);
-		Player.Host.Exec("wait 1");
+		Exec("wait 1");
 		Assert.Equal(200 - 12 * 1.1f, tank.health, 3);
 	}
 }

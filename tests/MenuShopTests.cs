@@ -9,13 +9,8 @@ using Xunit;
 // shops, the first-launch quality test. Missions: Mission1 (id 0, needs 0 stars) and Mission2 (id 1,
 // needs 1) in chapter 1, Mission3 (id 2, needs 4) in chapter 2.
 [Collection("engine")]
-public class MenuShopTests : IDisposable
+public class MenuShopTests : PlayerTest, IDisposable
 {
-	public MenuShopTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
-
 	public void Dispose()
 	{
 		MainMenuCheck.fromMenu = false;
@@ -34,7 +29,6 @@ public class MenuShopTests : IDisposable
 		Player.Host.Start("Stage");
 	}
 
-	static string Exec(string line) { return Player.Host.Exec(line); }
 	static GameObject Go(string path) { return Engine.FindPath(path).gameObject; }
 	static string Text(string path) { return Go(path).GetComponent<Text>().text; }
 	static Button Mission(int id) { return Go("Canvas/Levels/Scroll/Content/Scene" + id).GetComponent<Button>(); }

@@ -6,14 +6,9 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("engine")]
-public class MissionTests
+public class MissionTests : PlayerTest
 {
 	const string Indicator0 = "click Canvas/PanelInGame/Indicators/Indicator0";
-
-	public MissionTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
 
 	// The first start loads this test's fresh PlayerPrefs; the mode is saved there for the second.
 	// The battle's statics are as after a game start.
@@ -41,7 +36,7 @@ public class MissionTests
 	{
 		for (int i = 0; i < seconds; i++)
 		{
-			Player.Host.Exec("wait 1");
+			Exec("wait 1");
 			foreach (BEEnemy enemy in Enemies())
 				enemy.GetComponent<BEHealth>().OnDamage(10000, Vector3.zero, DamageType.Normal);
 		}
@@ -54,12 +49,12 @@ public class MissionTests
 		Transform indicator = Engine.FindPath("Canvas/PanelInGame/Indicators/Indicator0");
 		Vector3 start = Camera.main.WorldToScreenPoint(GameObject.Find("Paths/PathRoad/Point0001").transform.position);
 		Assert.Equal(start.x, indicator.position.x, 1);
-		Player.Host.Exec(Indicator0);
+		Exec(Indicator0);
 		Assert.Equal("Jeep x2", Text("Canvas/PanelInGame/WaveInfo/Name"));
-		Player.Host.Exec(Indicator0);
+		Exec(Indicator0);
 		Assert.Equal(1, BESpawn.instance.GetWaveID());
 		Assert.Equal(100 + 16, SceneGame.Gold.Target());
-		Player.Host.Exec("wait 2");
+		Exec("wait 2");
 		Assert.Equal(2, Enemies().Length);
 		Assert.Equal(2, Engine.FindPath("Canvas/PanelInGame/HealthBars").childCount);
 		Assert.Equal("Wave 1/3", Text("Canvas/PanelOverlay/LabelWave/Text"));
@@ -69,14 +64,14 @@ public class MissionTests
 	public void KilledEnemyPaysItsRewardAndOneReachingTheEndCostsALife()
 	{
 		Start("Mission1");
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 2");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec("wait 2");
 		BEHealth jeep = Enemies()[0].GetComponent<BEHealth>();
 		jeep.OnDamage(60, Vector3.zero, DamageType.Normal);
 		Assert.Equal(116 + 5, SceneGame.Gold.Target());
 		Assert.False(jeep.gameObject.activeSelf);
-		Player.Host.Exec("wait 16");
+		Exec("wait 16");
 		Assert.Equal(9, SceneGame.Life.Target());
 		Assert.Empty(Enemies());
 	}
@@ -85,8 +80,8 @@ public class MissionTests
 	public void LastWaveClearedGivesVictoryWithStarsAndCreditsSaved()
 	{
 		Start("Mission1");
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
+		Exec(Indicator0);
+		Exec(Indicator0);
 		Defend(70);
 		Assert.Equal("VICTORY", Text("Canvas/UIResult/Dialog/Title"));
 		// 3 stars (no life lost): 10 / 2 × 3 × 4 = 60, and 2 waves passed × 5.
@@ -103,11 +98,11 @@ public class MissionTests
 	public void LivesAtZeroGiveDefeatWithCreditsForTheWavesPassed()
 	{
 		Start("Mission2");
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 19");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec("wait 19");
 		Assert.Equal("DEFEAT", Text("Canvas/UIResult/Dialog/Title"));
 		Assert.Equal(0, SceneGame.Life.Target());
 		Assert.Equal(2, BESpawn.instance.GetWaveID());
@@ -119,14 +114,14 @@ public class MissionTests
 	public void WavesStartByThemselvesOnceInGameAndTheBonusShrinksWithTheTimeSpent()
 	{
 		Start("Mission1");
-		Player.Host.Exec("wait 40");
+		Exec("wait 40");
 		Assert.Equal(0, BESpawn.instance.GetWaveID());
-		Player.Host.Exec("click Canvas/PanelInGame/WaveInfo/ButtonGotIt");
-		Player.Host.Exec("wait 15");
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
+		Exec("click Canvas/PanelInGame/WaveInfo/ButtonGotIt");
+		Exec("wait 15");
+		Exec(Indicator0);
+		Exec(Indicator0);
 		Assert.Equal(100 + 8, SceneGame.Gold.Target());
-		Player.Host.Exec("wait 20");
+		Exec("wait 20");
 		Assert.Equal(2, BESpawn.instance.GetWaveID());
 		Assert.Equal(100 + 8, SceneGame.Gold.Target());
 	}
@@ -136,9 +131,9 @@ public class MissionTests
 	{
 		Start("Mission2", 1);
 		Assert.Equal(3, SceneGame.Life.Target());
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 1");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec("wait 1");
 		Assert.Equal(200 * 1.2f * 1.5f, Enemies()[0].GetComponent<BEHealth>().health, 1);
 		Defend(70);
 		Assert.Equal(4, BESetting.SceneScore[1]);
@@ -150,7 +145,7 @@ public class MissionTests
 		Start("Mission1");
 		BEEnemy jeep = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(0).prefab).GetComponent<BEEnemy>();
 		jeep.Init(GameObject.Find("Paths/PathSide").GetComponent<BEPath>(), 0, 0);
-		Player.Host.Exec("wait 8");
+		Exec("wait 8");
 		BEPathFollower follower = jeep.GetComponent<BEPathFollower>();
 		Assert.Equal("PathRoad", follower.Path.name);
 		Assert.True(follower.DespawnMoveFlag);
@@ -159,7 +154,7 @@ public class MissionTests
 		Start("Mission2");
 		BEEnemy submarine = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(3).prefab).GetComponent<BEEnemy>();
 		submarine.Init(GameObject.Find("Paths/PathLoop").GetComponent<BEPath>(), 1, 0);
-		Player.Host.Exec("wait 40");
+		Exec("wait 40");
 		Assert.False(submarine.GetComponent<BEPathFollower>().DespawnMoveFlag);
 		Assert.InRange(submarine.transform.position.x, -12, 12);
 	}

@@ -7,15 +7,10 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("engine")]
-public class SupportTests
+public class SupportTests : PlayerTest
 {
 	const string Indicator0 = "click Canvas/PanelInGame/Indicators/Indicator0";
 	const string SupportButton = "click Canvas/PanelInGame/Support/Button";
-
-	public SupportTests()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.GetTempFileName());
-	}
 
 	static BEEnemy[] Enemies(string prefix = "")
 	{
@@ -38,18 +33,18 @@ public class SupportTests
 		PlayerInfo.Instance.Support = 2;
 		Player.Host.Start("Mission1");
 		Assert.Equal("2", Engine.FindPath("Canvas/PanelInGame/Support/Button/Count").GetComponent<Text>().text);
-		Player.Host.Exec(SupportButton);
+		Exec(SupportButton);
 		Assert.Equal(1, PlayerInfo.Instance.Support);
 		Assert.False(Active("Canvas/PanelInGame/Support"));
-		Player.Host.Exec("wait 4.5");
+		Exec("wait 4.5");
 		Transform unit = GameObject.Find("SupportUnit(Clone)").transform;
 		Assert.Equal(10, unit.position.y, 2);
 		Assert.Equal(0, unit.position.x, 2);
 		Assert.True(unit.GetComponent<AudioSource>().isPlaying);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
+		Exec(Indicator0);
+		Exec(Indicator0);
 		// The first jeep dies on its road far from the prebuilt tower, to the unit's rockets.
-		Player.Host.Exec("wait 2");
+		Exec("wait 2");
 		Assert.Equal(116 + 5, SceneGame.Gold.Target());
 		Assert.True(unit.position.x < -2);
 	}
@@ -60,16 +55,16 @@ public class SupportTests
 		Player.Host.Start("Mission1");
 		BootyManager.Instance.dropChanceCount = 100;
 		for (int i = 0; i < 6; i++)
-			Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 1");
+			Exec(Indicator0);
+		Exec("wait 1");
 		Kill(Enemies()[0]);
-		Player.Host.Exec("tap " + Player.Host.Exec("where Booty(Clone)").Trim());
+		Exec("tap " + Exec("where Booty(Clone)").Trim());
 		Assert.Equal(1, PlayerInfo.Instance.BootyCountInGame);
 		for (int i = 0; i < 10; i++)
 		{
 			foreach (BEEnemy enemy in Enemies())
 				Kill(enemy);
-			Player.Host.Exec("wait 1");
+			Exec("wait 1");
 		}
 		Assert.Equal("VICTORY", Engine.FindPath("Canvas/UIResult/Dialog/Title").GetComponent<Text>().text);
 		Assert.Equal(0, PlayerInfo.Instance.BootyCountInGame);
@@ -81,13 +76,13 @@ public class SupportTests
 	public void CarrierLaunchesHelicoptersOnItsCooldownAndAtDeathAndTheParadroppedJeepsLand()
 	{
 		Player.Host.Start("Mission3");
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 6.5");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec("wait 6.5");
 		Assert.Single(Enemies("Enemy3-MobSpawned"));
 		Kill(Enemies("Enemy5")[0]);
 		Assert.Equal(2, Enemies("Enemy3-MobSpawned").Length);
-		Player.Host.Exec("wait 4");
+		Exec("wait 4");
 		BEEnemy[] jeeps = Enemies("Enemy1-MobSpawned");
 		Assert.Equal(3, jeeps.Length);
 		Assert.All(jeeps, j => Assert.InRange(j.transform.position.y, -0.5f, 0));
@@ -116,11 +111,11 @@ public class SupportTests
 		Player.Host.Start("Mission1");
 		BootyManager.Instance.dropChanceCount = 100;
 		BESetting.SceneClearCount = 1;
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec(Indicator0);
-		Player.Host.Exec("wait 1");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Exec("wait 1");
 		Kill(Enemies()[0]);
-		Player.Host.Exec("wait 0.1");
+		Exec("wait 0.1");
 		Assert.Null(GameObject.Find("Booty(Clone)"));
 	}
 }
