@@ -8,6 +8,9 @@ namespace Player
 	{
 		public static void Main(string[] args)
 		{
+			RuntimePlatform platform;
+			if (Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out platform))
+				Application.platform = platform;
 			Host.Start(args.Length > 0 ? args[0] : "Menu");
 			string line;
 			while (!Engine.Quitting && (line = Console.ReadLine()) != null)

@@ -33,14 +33,18 @@ public class MenuLogic : MonoBehaviour
 		windowExchange.SetActive(true);
 	}
 
-	// Both windows sell through the store's billing: crystals in the donate window, credits in the exchange.
+	// The donate window sells crystals through the store's billing.
 	public void Donate(int crystals)
 	{
 		Billing.Purchase("crystals_" + crystals, paid => { if (paid) PlayerInfo.Instance.Hard += crystals; });
 	}
 
-	public void Exchange(int credits)
+	// The exchange trades crystals for credits in the game; a pack dearer than the crystals held changes nothing.
+	public void Exchange(int crystals, int credits)
 	{
-		Billing.Purchase("credits_" + credits, paid => { if (paid) PlayerInfo.Instance.Credits += credits; });
+		if (PlayerInfo.Instance.Hard < crystals)
+			return;
+		PlayerInfo.Instance.Hard -= crystals;
+		PlayerInfo.Instance.Credits += credits;
 	}
 }

@@ -49,12 +49,12 @@ public class PlayerInfo
 		return isCompletedTowerUpgradeMissionRequirement(id, TowerUpgradeType.None);
 	}
 
-	// As in a mission: the tower or upgrade is open from its required mission on, here once the
-	// missions before it are cleared. No definition or no requirement means open.
+	// The tower or upgrade opens once its required mission is cleared. No definition or no requirement
+	// means open.
 	public bool isCompletedTowerUpgradeMissionRequirement(TowerID id, TowerUpgradeType type)
 	{
 		TowerDef def = TDDatabase.GetTowerDef((int)id, type);
-		return def == null || BESetting.SceneClearCount >= def.GetRequiredLevelId();
+		return def == null || string.IsNullOrEmpty(def.missionUnlockRequirement) || BESetting.SceneClearCount > def.GetRequiredLevelId();
 	}
 
 	public void SetTowerUpgradeTypeLearned(TowerID id, TowerUpgradeType type)

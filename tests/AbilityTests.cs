@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using BE;
 using UnityEngine;
 using Xunit;

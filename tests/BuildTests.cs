@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using BE;
 using UnityEngine;
 using UnityEngine.UI;
@@ -100,7 +98,6 @@ public class BuildTests : PlayerTest
 	public void LocksFollowTheMissionOrderOrFromTheMenuThePlayersUnlocks()
 	{
 		Start();
-		TDDatabase.GetTowerDef((int)TowerID.Laser, TowerUpgradeType.None).missionUnlockRequirement = "Mission2";
 		Tap("Platform2");
 		Assert.True(Has("towerBuild0"));
 		Apply("locked288");
@@ -109,6 +106,7 @@ public class BuildTests : PlayerTest
 		Close();
 		Tap("Platform4");
 		Assert.True(Has("towerUpgrade-60"));
+		Assert.True(Has("locked0"));
 		Close();
 
 		MainMenuCheck.fromMenu = true;
@@ -119,6 +117,13 @@ public class BuildTests : PlayerTest
 		Tap("Platform4");
 		Assert.True(Has("towerUpgrade-60"));
 		Assert.True(Has("locked0"));
+		Close();
+		Tap("Platform2");
+		Assert.True(Has("locked288"));
+		Close();
+		BESetting.SceneClearCount = 3;
+		Tap("Platform2");
+		Assert.True(Has("towerBuild288"));
 	}
 
 	[Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using BE;
 using UnityEngine;
 using Xunit;

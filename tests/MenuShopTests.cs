@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Text;
 using BE;
 using UnityEngine;
 using UnityEngine.UI;
@@ -118,10 +118,10 @@ public class MenuShopTests : PlayerTest, IDisposable
 		Assert.Equal("Level1", Go("Canvas/Upgrades/Tree/Type1Up/Levels").GetComponent<Image>().sprite.name);
 		Assert.Equal("160", Text("Canvas/Upgrades/Info/Price/Text"));
 
-		Exec("click Canvas/Upgrades/Tree/Type2");
+		Exec("click Canvas/Upgrades/Tree/Overdrive");
 		Exec("click Canvas/Upgrades/ButtonBuy");
 		Assert.Equal(20, PlayerInfo.Instance.Credits);
-		Assert.False(PlayerInfo.Instance.HaveTowerUpgradeType(TowerID.Rocket, TowerUpgradeType.Type2));
+		Assert.False(PlayerInfo.Instance.HaveTowerUpgradeType(TowerID.Rocket, TowerUpgradeType.Overdrive));
 		Assert.True(Go("Canvas/Donate").activeSelf);
 		Assert.False(Go("Canvas/Exchange").activeSelf);
 		Assert.Contains("unpaid", Exec("click Canvas/Donate/ButtonPack50"));
@@ -129,7 +129,7 @@ public class MenuShopTests : PlayerTest, IDisposable
 	}
 
 	[Fact]
-	public void ShortOfCreditsWithMoreThan50CrystalsOpensTheExchange()
+	public void ShortOfCreditsWithMoreThan50CrystalsOpensTheExchangeThatTradesCrystalsForCredits()
 	{
 		Start();
 		PlayerInfo.Instance.Hard = 51;
@@ -138,6 +138,12 @@ public class MenuShopTests : PlayerTest, IDisposable
 		Exec("click Canvas/Upgrades/ButtonBuy");
 		Assert.True(Go("Canvas/Exchange").activeSelf);
 		Assert.False(Go("Canvas/Donate").activeSelf);
+		Exec("click Canvas/Exchange/ButtonPack500");
+		Assert.Equal(1, PlayerInfo.Instance.Hard);
+		Assert.Equal(500, PlayerInfo.Instance.Credits);
+		Exec("click Canvas/Exchange/ButtonPack500");
+		Assert.Equal(1, PlayerInfo.Instance.Hard);
+		Assert.Equal(500, PlayerInfo.Instance.Credits);
 	}
 
 	[Fact]
@@ -145,19 +151,21 @@ public class MenuShopTests : PlayerTest, IDisposable
 	{
 		Start();
 		TowerType laser = TDDatabase.instance.Towers.Find(x => x.id == TowerID.Laser);
-		laser.Defs.missionUnlockRequirement = "Mission3";
-		TDDatabase.instance.Towers[0].Defs.Extands[0].missionUnlockRequirement = "Mission2";
 		Exec("click Canvas/ButtonUpgrades");
-		Exec("click Canvas/Upgrades/Tree/Type1");
+		Exec("click Canvas/Upgrades/Tree/Type2");
 		Assert.Equal("Unlocked in The Crossing, Chapter 1", Text("Canvas/Upgrades/Info/Desc"));
 		Assert.False(Go("Canvas/Upgrades/ButtonBuy").GetComponent<Button>().interactable);
-		Engine.Click(Go("Canvas/Upgrades/Towers").transform.GetChild(1 + TDDatabase.instance.Towers.IndexOf(laser)).gameObject);
+		GameObject element = Go("Canvas/Upgrades/Towers").transform.GetChild(1 + TDDatabase.instance.Towers.IndexOf(laser)).gameObject;
+		Engine.Click(element);
 		Assert.True(Go("Canvas/Upgrades/Locked").activeSelf);
 		Assert.False(Go("Canvas/Upgrades/Tree").activeSelf);
 		Assert.Equal("Unlocked in Last Stand, Chapter 2", Text("Canvas/Upgrades/Locked/Requirement"));
 
 		BESetting.SceneClearCount = 2;
-		Engine.Click(Go("Canvas/Upgrades/Towers").transform.GetChild(1 + TDDatabase.instance.Towers.IndexOf(laser)).gameObject);
+		Engine.Click(element);
+		Assert.True(Go("Canvas/Upgrades/Locked").activeSelf);
+		BESetting.SceneClearCount = 3;
+		Engine.Click(element);
 		Assert.False(Go("Canvas/Upgrades/Locked").activeSelf);
 	}
 
@@ -195,10 +203,32 @@ public class MenuShopTests : PlayerTest, IDisposable
 		Assert.False(Go("Canvas/MessageBox").activeSelf);
 	}
 
-	[Fact]
-	public void PromoAndSubscribeButtonsStayOutsideApplePlatforms()
+	// The menu's start log, on the given platform.
+	static string StartOn(RuntimePlatform platform)
 	{
-		Player.Host.Start("Stage");
+		StringBuilder log = new StringBuilder();
+		Action<string> console = Engine.Log;
+		Engine.Log = s => log.Append(s).Append('\n');
+		Application.platform = platform;
+		try
+		{
+			Player.Host.Start("Stage");
+		}
+		finally
+		{
+			Engine.Log = console;
+			Application.platform = RuntimePlatform.LinuxPlayer;
+		}
+		return log.ToString();
+	}
+
+	[Fact]
+	public void PromoAndSubscribeButtonsStayOnApplePlatformsPastTheirDateAndElsewhere()
+	{
+		Assert.DoesNotContain("dateWhenEnabled", StartOn(RuntimePlatform.LinuxPlayer));
+		string log = StartOn(RuntimePlatform.IPhonePlayer);
+		Assert.Contains("IOS is True", log);
+		Assert.Contains("dateWhenEnabled.CompareTo(DateTime.Today) is -1", log);
 		Assert.True(Go("Canvas/ButtonPromoCodes").activeSelf);
 		Assert.True(Go("Canvas/ButtonSubscribe").activeSelf);
 	}

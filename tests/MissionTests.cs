@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using BE;
 using UnityEngine;
 using UnityEngine.UI;
@@ -95,6 +93,22 @@ public class MissionTests : PlayerTest
 	}
 
 	[Fact]
+	public void AVictoryOffersItsScreenshotToShareAndClosingReturnsToTheResult()
+	{
+		Start("Mission1");
+		Exec(Indicator0);
+		Exec(Indicator0);
+		Defend(70);
+		Exec("click Canvas/UIResult/Dialog/ButtonShare");
+		Assert.True(Engine.FindPath("Canvas/Sharing").gameObject.activeSelf);
+		Assert.Equal(Screen.width, ShareScreenshoot.Instance.ScreenShoot.width);
+		Assert.Same(Engine.FindPath("Canvas/UIResult/Dialog/ShareImage").GetComponent<Image>().sprite, SharingUI.Instance.image.sprite);
+		Assert.NotNull(SharingUI.Instance.image.sprite);
+		Exec("click Canvas/Sharing/ButtonClose");
+		Assert.True(Engine.FindPath("Canvas/UIResult").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void LivesAtZeroGiveDefeatWithCreditsForTheWavesPassed()
 	{
 		Start("Mission2");
@@ -104,6 +118,7 @@ public class MissionTests : PlayerTest
 		Exec(Indicator0);
 		Exec("wait 19");
 		Assert.Equal("DEFEAT", Text("Canvas/UIResult/Dialog/Title"));
+		Assert.False(Engine.FindPath("Canvas/UIResult/Dialog/ButtonShare").gameObject.activeSelf);
 		Assert.Equal(0, SceneGame.Life.Target());
 		Assert.Equal(2, BESpawn.instance.GetWaveID());
 		Assert.Equal((2 - 1) * BESetting.LooseWaveCost, PlayerInfo.Instance.Credits);

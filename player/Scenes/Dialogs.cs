@@ -70,7 +70,6 @@ namespace Player
 			retry.ButtonBuy = Button("ButtonBuy", offer, retry.OnButtonRetry).gameObject;
 			retry.priceField = Label("Price", retry.ButtonBuy);
 			retry.price = BESetting.PriceRetry;
-			retry.price = BESetting.PriceRetry;
 			retry.ButtonClose = Button("ButtonClose", offer, retry.OnButtonClose, "NO, THANKS").gameObject;
 			retry.retrySound = new AudioClip { name = "Retry" };
 

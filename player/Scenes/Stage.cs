@@ -39,7 +39,7 @@ namespace Player
 			Label("Text", menu.windowExchange, "Exchange crystals for credits.");
 			Button("ButtonPack50", menu.windowDonate, () => menu.Donate(50), "+50");
 			Button("ButtonPack150", menu.windowDonate, () => menu.Donate(150), "+150");
-			Button("ButtonPack500", menu.windowExchange, () => menu.Exchange(500), "+500");
+			Button("ButtonPack500", menu.windowExchange, () => menu.Exchange(50, 500), "50 for +500");
 
 			iOSMainMenuButtonsLogic ios = canvas.AddComponent<iOSMainMenuButtonsLogic>();
 			ios.PromoCodesButton = Button("ButtonPromoCodes", canvas, null, "PROMO CODES").gameObject;

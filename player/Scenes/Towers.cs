@@ -45,7 +45,7 @@ namespace Player
 			db.Towers.Add(Tower(TowerID.Rocket, 50, "",
 				Turret(TowerID.Rocket, TowerUpgradeType.None, rocket, MovType.Both, false, 12, 0.8f, 8, 1, 30),
 				Upgrade(Turret(TowerID.Rocket, TowerUpgradeType.Type1, rocket, MovType.Both, false, 10, 0.8f, 8, 3, 30), 70, ""),
-				Upgrade(Turret(TowerID.Rocket, TowerUpgradeType.Type2, flak, MovType.Both, false, 16, 0.8f, 9, 1, 30), 80, ""),
+				Upgrade(Turret(TowerID.Rocket, TowerUpgradeType.Type2, flak, MovType.Both, false, 16, 0.8f, 9, 1, 30), 80, "Mission2"),
 				Upgrade(Turret(TowerID.Rocket, TowerUpgradeType.Overdrive, rocket, MovType.Both, false, 16, 0.4f, 8, 1, 30), 120, "")));
 			db.Towers.Add(Tower(TowerID.Mine, 60, "",
 				Turret(TowerID.Mine, TowerUpgradeType.None, mine, MovType.Ground, false, 30, 2, 7, 1, 45),
@@ -59,7 +59,7 @@ namespace Player
 				Turret(TowerID.HomingTorpedo, TowerUpgradeType.None, homing, MovType.Ground, true, 25, 1.5f, 12, 1, 0),
 				Upgrade(Turret(TowerID.HomingTorpedo, TowerUpgradeType.Type1, homing, MovType.Ground, true, 40, 1.5f, 12, 1, 0), 90, ""),
 				Upgrade(Turret(TowerID.HomingTorpedo, TowerUpgradeType.Type2, homing, MovType.Ground, true, 25, 1.5f, 15, 1, 0), 90, "")));
-			db.Towers.Add(Tower(TowerID.Laser, 80, "",
+			db.Towers.Add(Tower(TowerID.Laser, 80, "Mission3",
 				Laser(Turret(TowerID.Laser, TowerUpgradeType.None, laser, MovType.Both, false, 20, 1, 7, 1, 0), BEEnemy.UnitEffectType.Damage, 20),
 				Upgrade(Laser(Turret(TowerID.Laser, TowerUpgradeType.Type1, laser, MovType.Both, false, 30, 1, 7, 1, 0), BEEnemy.UnitEffectType.Damage, 30), 90, ""),
 				Upgrade(Laser(Turret(TowerID.Laser, TowerUpgradeType.Type2, laser, MovType.Both, false, 0, 1, 8, 1, 0), BEEnemy.UnitEffectType.Slow, 0.5f), 90, ""),

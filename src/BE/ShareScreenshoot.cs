@@ -1,7 +1,8 @@
 using UnityEngine;
+using BE;
 
-// Holds the screenshot that the result screen offers to share. The renderer is not rebuilt here, so no
-// screenshot is taken and the share button stays hidden.
+// Holds the screenshot that the result screen offers to share: the screen is captured once the mission
+// is won, before the result screen shows.
 public class ShareScreenshoot : MonoBehaviour
 {
 	public static ShareScreenshoot Instance;
@@ -11,5 +12,11 @@ public class ShareScreenshoot : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	void LateUpdate()
+	{
+		if (ScreenShoot == null && SceneGame.instance.StageClear)
+			ScreenShoot = ScreenCapture.CaptureScreenshotAsTexture();
 	}
 }

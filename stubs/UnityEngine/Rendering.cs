@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's renderers, materials, shaders, meshes, textures, sprites and particles (engine not available).
+// Stand-in for UnityEngine's renderers, materials, shaders, meshes, textures, sprites, screen capture and particles (engine not available).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -177,6 +177,12 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
+	}
+
+	// No renderer: a capture is a blank texture of the screen's size.
+	public sealed class ScreenCapture
+	{
+		public static Texture2D CaptureScreenshotAsTexture() { return new Texture2D(Screen.width, Screen.height) { name = "Screenshot" }; }
 	}
 
 	public sealed class Sprite : Object

@@ -132,7 +132,7 @@ namespace UnityEngine
 
 	public sealed class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static string version { get { return "1.0"; } }
 		public static bool isPlaying { get; set; } = true;
 		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
