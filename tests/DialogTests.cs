@@ -2,6 +2,7 @@ using System.Linq;
 using BE;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -217,5 +218,57 @@ public class DialogTests : PlayerTest
 		Assert.Equal(2, PlayerInfo.Instance.Hard);
 		Assert.Equal(support + 1, PlayerInfo.Instance.Support);
 		Assert.False(Active(Result + "Support"));
+	}
+
+	[Fact]
+	public void APaidBattlePackAddsItsCrystalsAndItsBuyerIsOfferedNoAdDoubler()
+	{
+		StartWaves();
+		Lose(false);
+		BESetting.SceneClearCount = 1;
+		UIResult.instance.supportPanel.SetActive(true);
+		Exec("click " + Result + "Support/Button");
+		Billing.TestPaid = Advertisement.TestReady = true;
+		try
+		{
+			Assert.Contains("crystals_150: paid", Exec("click Canvas/UIBattleHard/ButtonPack2"));
+			Assert.Equal(150, PlayerInfo.Instance.Hard);
+			Assert.Contains("Hard: 150", Exec("text Canvas/UIBattleHard/Hard"));
+			for (int i = 0; i < 30; i++)
+			{
+				UIResult.Show(false);
+				Assert.False(Active(Result + "Doubler"));
+			}
+		}
+		finally
+		{
+			Billing.TestPaid = Advertisement.TestReady = false;
+		}
+	}
+
+	[Fact]
+	public void AFinishedRewardedAdPaysTheCreditsAgainTimesTheMultiplier()
+	{
+		StartWaves();
+		Lose(false);
+		BESetting.SceneClearCount = 1;
+		Advertisement.TestReady = true;
+		Advertisement.TestResult = ShowResult.Finished;
+		try
+		{
+			while (!Active(Result + "Doubler"))
+				UIResult.Show(false);
+			int earned = int.Parse(Exec("text " + Result + "Earned").Trim().Substring("Earned: ".Length));
+			int credits = PlayerInfo.Instance.Credits;
+			Exec("click " + Result + "Doubler/Button");
+			Assert.Equal(credits + earned * 3, PlayerInfo.Instance.Credits);
+			Assert.Contains("Earned: " + earned * 3, Exec("text " + Result + "Earned"));
+			Assert.False(Active(Result + "Doubler"));
+		}
+		finally
+		{
+			Advertisement.TestReady = false;
+			Advertisement.TestResult = ShowResult.Failed;
+		}
 	}
 }

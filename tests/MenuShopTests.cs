@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using BE;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -184,6 +185,23 @@ public class MenuShopTests : PlayerTest, IDisposable
 		Exec("click Canvas/Abilities/Airstrike/ButtonBuy");
 		Assert.Equal(6, PlayerInfo.Instance.GetAbilityCount(AbilityEnum.Airstrike));
 		Assert.True(Go("Canvas/Donate").activeSelf);
+	}
+
+	[Fact]
+	public void APaidDonatePackAddsItsCrystals()
+	{
+		Start();
+		Exec("click Canvas/ButtonAbilities", "click Canvas/Abilities/Airstrike/ButtonBuy");
+		Billing.TestPaid = true;
+		try
+		{
+			Assert.Contains("crystals_150: paid", Exec("click Canvas/Donate/ButtonPack150"));
+		}
+		finally
+		{
+			Billing.TestPaid = false;
+		}
+		Assert.Equal(150, PlayerInfo.Instance.Hard);
 	}
 
 	[Fact]
