@@ -256,7 +256,7 @@ public class DialogTests : PlayerTest
 		Advertisement.TestResult = ShowResult.Finished;
 		try
 		{
-			while (!Active(Result + "Doubler"))
+			for (int i = 0; i < 60 && !Active(Result + "Doubler"); i++)
 				UIResult.Show(false);
 			int earned = int.Parse(Exec("text " + Result + "Earned").Trim().Substring("Earned: ".Length));
 			int credits = PlayerInfo.Instance.Credits;
