@@ -112,7 +112,7 @@ public class AbilityActionButton : MonoBehaviour {
     void Update()
     {
         //Run time reloading animation
-        if (reloading && reloadingLeft > 0)
+        if (reloading)
         {
             reloadingLeft -= Time.deltaTime;
             if (reloadingLeft <= 0)

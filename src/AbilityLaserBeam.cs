@@ -39,7 +39,7 @@ public class AbilityLaserBeam : EffectSource {
 	}
 
 	void Update () {
-		// Width ramps from zero over warmUpTime, holds, then shrinks by one world unit per
+		// Width ramps from zero over warmUpTime, holds, then shrinks back to zero over
 		// fadeTime.
 		if (Time.time > spawnTime + warmUpTime + activeTime + fadeTime)
 		{
@@ -49,7 +49,7 @@ public class AbilityLaserBeam : EffectSource {
 			if (Time.time > spawnTime + warmUpTime + activeTime)
 			{
 				// Both ends get endWidth minus this frame's step.
-				line.startWidth = line.endWidth -= Time.deltaTime / fadeTime; 
+				line.startWidth = line.endWidth -= startLineScale * Time.deltaTime / fadeTime; 
 			}
 			else if (Time.time < spawnTime + warmUpTime)
 			{
@@ -60,7 +60,7 @@ public class AbilityLaserBeam : EffectSource {
 
 	public void PlasmaBeamHeavyLoop()
 	{
-		// Pool sources are taken only when sound is on; OnDestroy checks the same flag.
+		// Pool sources are taken only when sound is on.
 		if (!SoundManager.Instance || !SoundManager.Instance.SoundEnabled) return;
 
 		aOpen = BE.BEAudioManager.instance.AudioSourcePop();
@@ -80,7 +80,9 @@ public class AbilityLaserBeam : EffectSource {
 	void OnDestroy()
 	{
 		if (!SoundManager.Instance || !SoundManager.Instance.SoundEnabled) return;
-		aLoop.Stop();
+		// No loop was taken when sound was off at Init.
+		if (aLoop != null)
+			aLoop.Stop();
 		
 		aOpen = BE.BEAudioManager.instance.AudioSourcePop();
 		aOpen.clip = plasmabeamHeavyClose;

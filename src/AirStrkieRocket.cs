@@ -28,8 +28,8 @@ public class AirStrkieRocket : MonoBehaviour {
 			// Ground level counts as a hit; init is cleared so it explodes only once.
 			if (transform.position.y <= 0)
 			{
-				Explode();
 				init = false;
+				Explode();
 			}
 		}
 	}
@@ -55,8 +55,8 @@ public class AirStrkieRocket : MonoBehaviour {
 	{
 		if (checkCollide && init)
 		{
-			Explode();
 			init = false;
+			Explode();
 		}
 	}
 }

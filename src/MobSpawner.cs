@@ -48,7 +48,7 @@ public class MobSpawner : MonoBehaviour {
 			var mobPF = obj.GetComponent<BEPathFollower> ();
 
 			go.transform.position = helicopterSpawnPoint.position;
-			go.transform.rotation = Quaternion.LookRotation (myPF.Path.GetEnd().position);
+			go.transform.rotation = Quaternion.LookRotation (myPF.Path.GetEnd().position - go.transform.position);
 
 			Vector3 approach = go.transform.position + Vector3.up * 5;
 			mobPF.MoveTo (approach, () => {

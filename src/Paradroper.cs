@@ -22,7 +22,7 @@ public class Paradroper : MonoBehaviour {
 
 	void Update ()
 	{
-		// Setup runs once, on the first Update.
+		// Setup runs once, on the first Update after each enable.
 		if (!init) {
 			var pf = GetComponent<BEPathFollower> ();
 			Vector3 dropPoint = PlatformSpawner.Instance.GetParadropPoint (5, out landPoint);
@@ -54,6 +54,9 @@ public class Paradroper : MonoBehaviour {
 	private void OnEnable()
 	{
 		arrive = false;
+		// A copy spawned again from the pool sets out and drops anew.
+		init = false;
+		spawns = 0;
 	}
 
 	private void Spawn()

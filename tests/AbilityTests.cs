@@ -80,6 +80,20 @@ public class AbilityTests : PlayerTest
 		Assert.Equal("x0", Slot(1).countText.text);
 		Exec("wait 11");
 		Assert.False(Slot(1).button.interactable);
+
+		// A slot without a cooldown is ready again at once; a rocket whose collider is on is in its own
+		// blast and goes off once.
+		Player.Host.Start("Mission1");
+		Slot(1).Init(2, 0);
+		Exec("click " + Bar + "Ability2", "wait 0.1");
+		Assert.True(Slot(1).button.interactable);
+		tank = Enemy(Tank, new Vector3(3, 0, 8));
+		Exec("click " + Bar + "Ability1");
+		foreach (GameObject rocket in GameObject.Find("Airstrike(Clone)").GetComponent<AbilityAirstrike>().bullets)
+			rocket.GetComponent<Collider>().enabled = true;
+		Exec("drag 100 650 " + DropPoint(new Vector3(3, 0, 8)));
+		Exec("wait 2.5");
+		Assert.Equal(130, Health(tank), 1);
 	}
 
 	[Fact]
@@ -142,8 +156,12 @@ public class AbilityTests : PlayerTest
 	{
 		Player.Host.Start("Mission3");
 		BEEnemy first = Enemy(Tank, new Vector3(0, 0, 8)), second = Enemy(Tank, new Vector3(8, 0, 8));
+		// Fired with the sound off, and the sound switched on while it burns.
+		const string Sound = "click Canvas/PanelInGame/ButtonPause|click Canvas/UIOption/Dialog/ToggleSound|click Canvas/UIOption/Dialog/ButtonContinue";
+		Exec(Sound.Split('|'));
 		Use(0, new Vector3(0, 0, 8));
 		Exec("wait 2.5");
+		Exec(Sound.Split('|'));
 		Assert.True(Health(first) < 200);
 		Assert.Equal(200, Health(second));
 		Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 8)), to = Camera.main.WorldToScreenPoint(new Vector3(8, 0, 8));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Achievements;
 using BE;
@@ -88,7 +87,8 @@ public class AchievementTests : PlayerTest
 		Assert.Equal(0, Counter(2));
 	}
 
-	// A reusable one pays and starts again at each completion; its completion is not a kill of its own.
+	// A reusable one pays and starts again at each completion, paid by itself or claimed; its completion is
+	// not a kill of its own.
 	[Fact]
 	public void ReusableAchievementRestartsAfterEachPayment()
 	{
@@ -100,26 +100,23 @@ public class AchievementTests : PlayerTest
 		Assert.Equal(0, Counter(1));
 		Assert.Equal(2, Manager.Achievements[1].GetSimpledVersion().completeTimes);
 		Assert.Equal(2, Counter(4));
+
+		Signal("UseAbility", 3);
+		Manager.Achievements[2].template.reusable = true;
+		Exec("click Canvas/ButtonAchievements", "click Canvas/Achievements/Achievement2/ButtonClaim");
+		Signal("UseAbility", 3);
+		Exec("click Canvas/ButtonAchievements", "click Canvas/Achievements/Achievement2/ButtonClaim");
+		Assert.Equal(credits + 200 + 2 * 150, PlayerInfo.Instance.Credits);
 	}
 
-	// Loading stops at a saved id without an enabled template: the entries before it stay, the rest is lost.
+	// Loading skips a saved id without an enabled template and goes on with the rest.
 	[Fact]
-	public void UnknownSavedIdAbandonsTheRestOfTheLoad()
+	public void UnknownSavedIdIsSkippedAndTheRestLoads()
 	{
 		PlayerPrefs.SetString("Achievements", "[{\"id\":3,\"counter\":1},{\"id\":5,\"counter\":7},{\"id\":2,\"counter\":2}]");
-		List<string> log = new List<string>();
-		Action<string> sink = Engine.Log;
-		Engine.Log = log.Add;
-		try
-		{
-			Player.Host.Start("Stage");
-		}
-		finally
-		{
-			Engine.Log = sink;
-		}
-		Assert.Contains(log, s => s.StartsWith("Error: Load achivements from Json"));
+		Player.Host.Start("Stage");
 		Assert.Equal(1, Counter(3));
-		Assert.Single(Manager.Achievements);
+		Assert.Equal(2, Counter(2));
+		Assert.Equal(2, Manager.Achievements.Count);
 	}
 }

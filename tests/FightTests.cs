@@ -49,6 +49,8 @@ public class FightTests : PlayerTest
 		Assert.True(enemy.dead);
 		Assert.Equal(gold + TDDatabase.GetEnemyDef(can).Reward, SceneGame.Gold.Target());
 		Assert.Equal(other.healthMax, other.health);
+		// Every bullet fired is back in the pool.
+		Assert.Null(GameObject.Find(turret.Weapon.Bullet.name + "(Clone)"));
 	}
 
 	[Fact]

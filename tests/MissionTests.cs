@@ -47,6 +47,9 @@ public class MissionTests : PlayerTest
 		Transform indicator = Engine.FindPath("Canvas/PanelInGame/Indicators/Indicator0");
 		Vector3 start = Camera.main.WorldToScreenPoint(GameObject.Find("Paths/PathRoad/Point0001").transform.position);
 		Assert.Equal(start.x, indicator.position.x, 1);
+		// Unselecting with nothing selected starts no wave.
+		SceneGame.instance.WaveIndicatorClicked(-1);
+		Assert.Equal(0, BESpawn.instance.GetWaveID());
 		Exec(Indicator0);
 		Assert.Equal("Jeep x2", Text("Canvas/PanelInGame/WaveInfo/Name"));
 		Exec(Indicator0);
@@ -84,6 +87,7 @@ public class MissionTests : PlayerTest
 		Assert.Equal("VICTORY", Text("Canvas/UIResult/Dialog/Title"));
 		// 3 stars (no life lost): 10 / 2 × 3 × 4 = 60, and 2 waves passed × 5.
 		Assert.Equal("70", Text("Canvas/UIResult/Dialog/Earned"));
+		Assert.Equal(3, PlayerInfo.Instance.NewStarsAdded);
 		int credits = PlayerInfo.Instance.Credits;
 		Assert.True(credits >= 70);
 		Player.Host.Start("Mission1");
@@ -169,8 +173,29 @@ public class MissionTests : PlayerTest
 		Start("Mission2");
 		BEEnemy submarine = BEObjectPool.Spawn(TDDatabase.GetEnemyDef(3).prefab).GetComponent<BEEnemy>();
 		submarine.Init(GameObject.Find("Paths/PathLoop").GetComponent<BEPath>(), 1, 0);
-		Exec("wait 40");
-		Assert.False(submarine.GetComponent<BEPathFollower>().DespawnMoveFlag);
+		follower = submarine.GetComponent<BEPathFollower>();
+		Exec("wait 1");
+		Assert.Equal(4, follower.getDistanceDelta().magnitude, 1);
+		Exec("wait 39");
+		Assert.False(follower.DespawnMoveFlag);
 		Assert.InRange(submarine.transform.position.x, -12, 12);
+
+		// The legs it walks, the first and the closing one, lie on the road that the path builds: each
+		// pair of the mesh's edge vertices is centred on the curve.
+		BEPath loop = follower.Path;
+		loop.Build();
+		Vector3[] edges = loop.GetComponent<MeshFilter>().sharedMesh.vertices;
+		foreach (int leg in new[] { 1, 0 })
+		{
+			int first = (leg == 0 ? loop.GetPointCount() - 1 : leg - 1) * loop.Sample;
+			for (int j = 1; j < loop.Sample; j++)
+				Assert.True(Vector3.Distance((edges[2 * (first + j)] + edges[2 * (first + j) + 1]) / 2, loop.GetSubPath(leg)[j - 1]) < 0.01f);
+		}
+		// A unit steered straight to a point at its braking range (start speed 2 × 4, braking 2 s: 8) stops and is told so.
+		bool arrived = false;
+		submarine.transform.position = Vector3.zero;
+		follower.MoveTo(new Vector3(8, 0, 0), () => arrived = true);
+		Exec("wait 3");
+		Assert.True(arrived);
 	}
 }

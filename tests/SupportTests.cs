@@ -39,6 +39,13 @@ public class SupportTests : PlayerTest
 		Assert.Equal(10, unit.position.y, 2);
 		Assert.Equal(0, unit.position.x, 2);
 		Assert.True(unit.GetComponent<AudioSource>().isPlaying);
+		// Held to an origin, with no enemy in reach it flies there.
+		BEUnit helicopter = unit.GetComponent<BEUnit>();
+		helicopter.trParent = GameObject.Find("MapBorder").transform;
+		helicopter.SetOrigin(true, new Vector3(5, 10, 0), 20);
+		Exec("wait 2");
+		Assert.Equal(5, unit.position.x, 1);
+		helicopter.SetOrigin(false, Vector3.zero, 0);
 		Exec(Indicator0);
 		Exec(Indicator0);
 		// The first jeep dies on its road far from the prebuilt tower, to the unit's rockets.
@@ -85,6 +92,15 @@ public class SupportTests : PlayerTest
 		Assert.Equal(3, jeeps.Length);
 		Assert.All(jeeps, j => Assert.InRange(j.transform.position.y, -0.5f, 0));
 		Assert.All(jeeps, j => Assert.Equal(60, j.GetComponent<BEHealth>().health));
+
+		// A paradropper back from the pool sets out and drops again.
+		BEEnemy paradropper = Enemies("Enemy6")[0];
+		BEObjectPool.Unspawn(paradropper.gameObject);
+		BEPath sky = GameObject.Find("Paths/PathParadrop").GetComponent<BEPath>();
+		Assert.Same(paradropper, BEObjectPool.Spawn(TDDatabase.GetEnemyDef(paradropper.DatabaseID).prefab, GameObject.Find("Spawn").transform, sky.GetStart().position, Quaternion.identity).GetComponent<BEEnemy>());
+		paradropper.Init(sky, 2, 0);
+		Exec("wait 12");
+		Assert.Equal(6, Enemies("Enemy1-MobSpawned").Length);
 	}
 
 	[Fact]

@@ -99,14 +99,14 @@ namespace Achievements
         //giving reward to player
         private void AddRewardToPlayer()
         {
-            // Reusable achievements restart from zero when claimed, so they can complete again and
-            // raise completeTimes.
+            // Reusable achievements restart from zero and unclaimed when claimed, so they can
+            // complete again, raise completeTimes and be claimed again.
             if (template.reusable)
             {
                 counter = 0;
             }
 
-            rewardTaked = true;
+            rewardTaked = !template.reusable;
             needToSave = true;
             AchievementsManager.Instance.AddRewardToPlayer(this);
             AchievementsManager.Instance.Save();
@@ -116,7 +116,7 @@ namespace Achievements
         public bool IsCompleted()
         {
             // Completed means full and claimed; a reusable one reads as incomplete after claiming
-            // because its counter is back at zero.
+            // because its counter is back at zero and its claim flag is cleared.
             return counter >= template.maxCounter && rewardTaked;
         }
 

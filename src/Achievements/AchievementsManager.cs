@@ -246,9 +246,10 @@ namespace Achievements {
 
                 foreach (SimpledAchievementBase simplA in arrayList)
                 {
-                    // A saved id whose template is disabled or gone leaves templ null, the next
-                    // lines throw, and the catch abandons the remaining entries.
+                    // A saved id whose template is disabled or gone is skipped.
                     var templ = templateList.FirstOrDefault(x => x.Key == simplA.id).Value;
+                    if (templ == null)
+                        continue;
                     var ach = new AchievementBase(simplA, templ);
                     Achievements.Add(templ.id, ach);
                     Debug.LogWarning("<color=green>Loaded " + ach.GetStatus() + "</color>");

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace BE
 {
 	/// <summary>
-	/// Falls under gravity until below WaterY, then runs at speed while steering toward the target.
+	/// Falls under gravity until below WaterY, then speeds up toward speed while steering toward the target.
 	/// Explodes when the target is inactive, on timeout, or within hitRange.
 	/// </summary>
 	public class BEHomingTorpedo : BEBulletInterface
@@ -81,7 +81,6 @@ namespace BE
 			if (!Live) return;
 
 			fAge += Time.deltaTime;
-			verticalSpeed += Time.deltaTime * Gravity;
 
 			if (target)
 			{
@@ -130,7 +129,7 @@ namespace BE
 					tr.rotation = Quaternion.Slerp(tr.rotation, rotation, Time.deltaTime * this.turnSpeed);
 				}
 
-				tr.position = (tr.position + tr.forward * speed * Time.deltaTime);
+				tr.position = (tr.position + tr.forward * UnderWaterSpeed * Time.deltaTime);
 			}
 
 			if ((target && !target.gameObject.activeSelf) || (lifeTimeEnabled && fAge > lifeTime) || (HitCheck && (dist < hitRange)))

@@ -459,10 +459,11 @@ namespace BE
 
                 // Missing neighbours are replaced. Without Loop the end point stands in. With Loop
                 // the first segment takes inPos[Count - 2], the last real point before the
-                // repeated loop point, as its predecessor.
+                // repeated loop point, as its predecessor, and the last segment takes the point
+                // after the loop point as its successor.
                 if (p0 < 0) p0 = Loop ? inPos.Count - 2 : 0;
                 if (p2 > inPos.Count - 1) p2 = Loop ? LoopPoint + p2 - (inPos.Count - 1) : inPos.Count - 1;
-                if (p3 > inPos.Count - 1) p3 = Loop ? LoopPoint + p2 - (inPos.Count - 1) : inPos.Count - 1;
+                if (p3 > inPos.Count - 1) p3 = Loop ? LoopPoint + p3 - (inPos.Count - 1) : inPos.Count - 1;
                 // Each segment adds samples points at t = 0, 1/samples, and so on, leaving out t =
                 // 1, which is the next segment's first point. The final input is appended once
                 // after the loop. Example: 5 entries and 20 samples give 4 * 20 + 1 = 81 points.
@@ -550,10 +551,11 @@ namespace BE
                 int p1 = ID - 1;
                 int p2 = ID;
                 int p3 = ID + 1;
-                if (p0 < 0) p0 = Loop ? Points.Count - 2 : 0;
+                if (p0 < 0) p0 = Loop ? Points.Count + p0 : 0;
                 if (p1 < 0) p1 = Loop ? Points.Count - 1 : 0;
-                // For the last point with Loop set, the following neighbour becomes LoopPoint, so
-                // the curve bends toward the loop.
+                // With Loop set, the first leg's predecessor is the last point, as in Build. For
+                // the last point, the following neighbour becomes LoopPoint, so the curve bends
+                // toward the loop.
                 if (p2 > Points.Count - 1) p2 = Loop ? LoopPoint + p2 - (Points.Count - 1) : Points.Count - 1;
                 if (p3 > Points.Count - 1) p3 = Loop ? LoopPoint + p2 - (Points.Count - 1) : Points.Count - 1;
                 for (int j = 1; j < Sample; j++)

@@ -75,7 +75,8 @@ namespace BE
 
         /// <summary>
         /// Once the history holds more than 100 positions, this is the average velocity over about
-        /// the last 100 frames, assuming steady frame times.
+        /// the last 100 frames, assuming steady frame times; before that, the path speed along the
+        /// facing.
         /// </summary>
         public Vector3 getDistanceDelta()
         {
@@ -83,7 +84,7 @@ namespace BE
             {
                 return (transform.position - WayPoints[WayPointNumber - 100]) / (Time.deltaTime * 100f);
             }
-            return transform.forward * moveSpeed * moveSpeedMultiflier / Time.deltaTime;
+            return transform.forward * moveSpeed * moveSpeedMultiflier;
         }
 
         float DistanceOffset;
@@ -383,7 +384,7 @@ namespace BE
         public void MoveTo(Vector3 pos, Action onEnd, float speedMod = 1f)
         {
             // Spline following stays off after the move. The direction is fixed here and never
-            // re-aimed, and onEnd runs within 0.1 units of the target, so it must not be null.
+            // re-aimed, and onEnd runs when the move ends (see DirectMove), so it must not be null.
             directMove = true;
             targetPoint = pos;
             Enabled = false;
@@ -410,14 +411,15 @@ namespace BE
         {
             // Braking starts at the distance a linear stop from directStartSpeed to 0 over
             // breaktime covers. Example: moveSpeed 5 and speedMod 1 give 10 units/s and a 10-unit
-            // braking range, shedding 5 units/s each second.
+            // braking range, shedding 5 units/s each second. The move ends within 0.1 units of
+            // the target, or where braking has shed all the speed.
             float breakRange = directStartSpeed * breaktime / 2f;
 
             if (Vector3.Distance(tr.position, targetPoint) > breakRange)
             {
                 tr.position += moveVector * Time.deltaTime * directStartSpeed;
             }
-            else if (Vector3.Distance(tr.position, targetPoint) > 0.1)
+            else if (Vector3.Distance(tr.position, targetPoint) > 0.1 && directSpeed > 0)
             {
                 directSpeed = Math.Max(0, directSpeed - Time.deltaTime * directStartSpeed / breaktime);
                 tr.position += moveVector * Time.deltaTime * directSpeed;

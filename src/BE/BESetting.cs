@@ -27,7 +27,7 @@ namespace BE
 		public static int LooseWaveHardCost = 4;
 		public static int LooseWaveInsaneCost = 6;
 		public static float DoublerMult = 2;
-		public static int HintCount = 5;
+		public static int HintCount = 4;
 
 		static BESetting()
 		{

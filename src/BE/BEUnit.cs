@@ -222,9 +222,10 @@ namespace BE
 				if( anim && aniIdle )
 					anim.Play( aniIdle.name );
 
-				// With no target, the move to the map centre at the unit's own height is reissued
-				// every frame, resetting the waypoints each time.
-				MoveTo(MapBorder.Instance.Center+ Vector3.up*tr.position.y);
+				// With no target and no origin to keep, the move to the map centre at the unit's
+				// own height is reissued every frame, resetting the waypoints each time.
+				if( !KeepOrigin )
+					MoveTo(MapBorder.Instance.Center+ Vector3.up*tr.position.y);
 			}
 			if(aSource && audioEngine && SoundManager.Instance )
 			{

@@ -81,7 +81,7 @@ namespace BE
 			goSelectMark.SetActive(Selected);
 			if (SelectVoice.Length > 0) {
 				// Random.Range(0, 100) gives 0..99, so <= 50 is a 51% chance.
-				if (Selected && Random.Range (0, 100) <= 50) {
+				if (Selected && SoundManager.Instance.SoundEnabled && Random.Range (0, 100) <= 50) {
 					int rnd = Random.Range (0, SelectVoice.Length);
 					// A voice line that is already playing is never interrupted.
 					if (!Voice.isPlaying) {

@@ -386,7 +386,7 @@ namespace BE
 		public void WaveIndicatorClicked(int idx)
 		{
 			BEAudioManager.SoundPlay(6);
-			if (WaveIndicatorIdx != idx)
+			if (WaveIndicatorIdx != idx || idx == -1)
 			{
 				//unselect
 				if (idx == -1)

@@ -307,7 +307,7 @@ public class UIResult : MonoBehaviour
                     PlayerInfo.Instance.NewMissionPassed = true;
                 }
 
-                PlayerInfo.Instance.NewStarsAdded = BESetting.SceneScore[BESetting.ActiveSceneID] - countStars;
+                PlayerInfo.Instance.NewStarsAdded = countStars - BESetting.SceneScore[BESetting.ActiveSceneID];
                 newStars = true;
 
                 // Star k is worth k × StarCost, so the payout is StarCost/2 × (n(n+1) − o(o+1)).
@@ -454,7 +454,7 @@ public class UIResult : MonoBehaviour
             else if (hintPanel)
             {
                 hintPanel.SwitchActive(true);
-                hintText.text = ScriptLocalization.Get("Hint/HINT_" + Random.Range(1, BESetting.HintCount).ToString());
+                hintText.text = ScriptLocalization.Get("Hint/HINT_" + Random.Range(1, BESetting.HintCount + 1).ToString());
             }
         }
 
