@@ -157,11 +157,11 @@ public class AbilityTests : PlayerTest
 		Player.Host.Start("Mission3");
 		BEEnemy first = Enemy(Tank, new Vector3(0, 0, 8)), second = Enemy(Tank, new Vector3(8, 0, 8));
 		// Fired with the sound off, and the sound switched on while it burns.
-		const string Sound = "click Canvas/PanelInGame/ButtonPause|click Canvas/UIOption/Dialog/ToggleSound|click Canvas/UIOption/Dialog/ButtonContinue";
-		Exec(Sound.Split('|'));
+		string[] sound = { "click Canvas/PanelInGame/ButtonPause", "click Canvas/UIOption/Dialog/ToggleSound", "click Canvas/UIOption/Dialog/ButtonContinue" };
+		Exec(sound);
 		Use(0, new Vector3(0, 0, 8));
 		Exec("wait 2.5");
-		Exec(Sound.Split('|'));
+		Exec(sound);
 		Assert.True(Health(first) < 200);
 		Assert.Equal(200, Health(second));
 		Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 8)), to = Camera.main.WorldToScreenPoint(new Vector3(8, 0, 8));
