@@ -13,7 +13,7 @@ public class AbilityBase : MonoBehaviour {
     /// </summary>
     protected virtual void Update()
     {
-        var target = Camera.main;
+        var mainCamera = Camera.main;
         if (Input.touchCount > 0)
         {
             var touch = Input.touches[0];
@@ -26,7 +26,7 @@ public class AbilityBase : MonoBehaviour {
             {
                 touchPosition = touch.position;
                 Vector3 destPoint = new Vector3(touchPosition.x, touchPosition.y,
-                    target.transform.position.y + target.transform.position.y * (touchPosition.y / Screen.height));
+                    mainCamera.transform.position.y + mainCamera.transform.position.y * (touchPosition.y / Screen.height));
                 Vector3 destPointWorld = Camera.main.ScreenToWorldPoint(destPoint);
                 // The marker is pinned to ground level.
                 transform.position = new Vector3(destPointWorld.x, 0, destPointWorld.z);

@@ -25,9 +25,7 @@ public class AbilityManager : MonoBehaviour {
                 (stopTargetArea.transform as RectTransform).GetWorldCorners(corners);
                 // Built from the bottom-left and top-right corners and tested against touch
                 // positions, so it must be in screen pixels.
-                Rect rc = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
-                
-                stopRect = rc;
+                stopRect = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
             }
             return stopRect;
         }
@@ -111,9 +109,9 @@ public class AbilityManager : MonoBehaviour {
 	public void HideAll()
 	{
 		hideAll = true;
-		abilitysObject.gameObject.SetActive(false);
+		abilitysObject.SetActive(false);
 		
-		stopTargetArea.gameObject.SetActive(false);
+		stopTargetArea.SetActive(false);
 	}
 
     private void UpdateCounts()

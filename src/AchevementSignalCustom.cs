@@ -18,7 +18,7 @@ public class AchevementSignalCustom : AchievementSignalBase
     {
         foreach (var param in parameters)
         {
-            if (param.name.ToLower() == "name".ToLower())
+            if (param.name.ToLower() == "name")
             {
                 // Fails when the name match disagrees with the operator: "=" requires equal names,
                 // any other op requires different ones; case is ignored.

@@ -118,8 +118,7 @@ namespace Achievements {
                     continue;
 
                 //если условия достижения выполняются то добавляем +1 к ачивке
-                var a = GetOrCreateAchievement(template);
-                a.RiseCounter();
+                GetOrCreateAchievement(template).RiseCounter();
             }
 
             // One save after the loop covers all counter changes caused by this signal.
@@ -244,13 +243,13 @@ namespace Achievements {
 
                 var arrayList = LoadList();
 
-                foreach (SimpledAchievementBase simplA in arrayList)
+                foreach (SimpledAchievementBase savedAchievement in arrayList)
                 {
                     // A saved id whose template is disabled or gone is skipped.
-                    var templ = templateList.FirstOrDefault(x => x.Key == simplA.id).Value;
+                    var templ = templateList.FirstOrDefault(x => x.Key == savedAchievement.id).Value;
                     if (templ == null)
                         continue;
-                    var ach = new AchievementBase(simplA, templ);
+                    var ach = new AchievementBase(savedAchievement, templ);
                     Achievements.Add(templ.id, ach);
                     Debug.LogWarning("<color=green>Loaded " + ach.GetStatus() + "</color>");
                 }
@@ -268,10 +267,10 @@ namespace Achievements {
         {
             List<SimpledAchievementBase> allSaveable = new List<SimpledAchievementBase>();
 
-            foreach (KeyValuePair<int, AchievementBase> var in Achievements)
+            foreach (KeyValuePair<int, AchievementBase> entry in Achievements)
             {
-                allSaveable.Add(var.Value.GetSimpledVersion());
-                Debug.LogWarning("<color=green>Saving " + var.Value.GetStatus() + "</color>");
+                allSaveable.Add(entry.Value.GetSimpledVersion());
+                Debug.LogWarning("<color=green>Saving " + entry.Value.GetStatus() + "</color>");
             }
 
             return allSaveable;
