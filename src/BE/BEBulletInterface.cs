@@ -37,8 +37,7 @@ namespace BE
 		{
 			// UpgradeLevel indexes MultiplierList directly, so it must be within the array's
 			// bounds.
-			float Temp = MultiplierList[UpgradeLevel];
-			return Temp;
+			return MultiplierList[UpgradeLevel];
 		}
 
 		public abstract void DamageApply(GameObject go, Vector3 HitDir, Vector3 vPos, Vector3 vForce);

@@ -210,12 +210,10 @@ namespace BE
 				return;
 			}
 
-			float fDamage = damage;
-
 			var targetHealth = go.GetComponent<BEHealth>();
 			if (targetHealth)
 			{
-				targetHealth.OnDamage(fDamage, -HitDir, damageType);
+				targetHealth.OnDamage(damage, -HitDir, damageType);
 			}
 		}
 	}

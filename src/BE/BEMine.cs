@@ -74,9 +74,7 @@ namespace BE
 			float spawnY = Spawn.position.y;
 			// For example, with d = 30, h = 10 and G = 100, the speed is 3000 / sqrt(4000), about
 			// 47.4. This needs d + h > 0.
-			float startSpeed = targetDist * G / Mathf.Sqrt (G*(targetDist+spawnY));
-
-			StartSpeed = startSpeed;
+			StartSpeed = targetDist * G / Mathf.Sqrt (G*(targetDist+spawnY));
 
 			Rigid_B.AddForce (StartSpeed * StartSpeedVector);
 
@@ -159,14 +157,9 @@ namespace BE
 			if(damage < 0.01f)
 				return;
 
-			float damageApply = damage;
-			{
-				damageApply = damage;
-			}
-			
 			BEHealth health = go.GetComponent<BEHealth>();
 			if(health)
-				health.OnDamage(damageApply, -HitDir, damageType);
+				health.OnDamage(damage, -HitDir, damageType);
 		}
 
 		void OnTriggerEnter(Collider other)

@@ -184,11 +184,9 @@ namespace BE
 			if(damage < 0.01f)
 				return;
 
-			float damageApply = damage;
-
 			BEHealth health = go.GetComponent<BEHealth>();
 			if(health)
-				health.OnDamage(damageApply, -HitDir, damageType);
+				health.OnDamage(damage, -HitDir, damageType);
 		}
     }
 }

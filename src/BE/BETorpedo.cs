@@ -127,7 +127,7 @@ namespace BE
 			Live = false;
 
             // Spawn explosion on current projectile position.
-			Vector3 pos = base.transform.position;
+			Vector3 pos = transform.position;
 			// The explosion is shown at y = 0, while the damage sphere still uses the torpedo's
 			// actual position.
 			pos.y = 0.0f;
@@ -183,14 +183,9 @@ namespace BE
 			if(damage < 0.01f)
 				return;
 
-			float damageApply = damage;
-            {
-                damageApply = damage;
-            }
-
 			BEHealth health = go.GetComponent<BEHealth>();
 			if(health)
-				health.OnDamage(damageApply, -HitDir, damageType);
+				health.OnDamage(damage, -HitDir, damageType);
 		}
 
 		void OnTriggerEnter(Collider other)
