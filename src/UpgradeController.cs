@@ -217,8 +217,8 @@ public class UpgradeController : MonoBehaviour
                     ChapterSelector.Instance.ForEachChapter(delegate (GameObject chapter)
                     {
                         var missionsProperty = chapter.GetComponentInChildren<Properties>().getArrayPropertyValue("missions");
-                        foreach (string missionID in missionsProperty)
-                            if (missionID == missionId)
+                        foreach (string chapterMissionId in missionsProperty)
+                            if (chapterMissionId == missionId)
                             {
                                 var chapterUnlock = chapter.GetComponentInChildren<Properties>().getPropertyValueAsInt("chapter");
                                 towerUnlockByMissionRequirement.text = string.Format(
@@ -351,8 +351,8 @@ public class UpgradeController : MonoBehaviour
                             var missionsProperty = chapter.GetComponentInChildren<Properties>().getArrayPropertyValue("missions");
                             if (!string.IsNullOrEmpty(upgradeDesc.text))
                                 return;
-                            foreach (string missionID in missionsProperty)
-                                if (missionID == missionId)
+                            foreach (string chapterMissionId in missionsProperty)
+                                if (chapterMissionId == missionId)
                                 {
                                     var chapterUnlock = chapter.GetComponentInChildren<Properties>().getPropertyValueAsInt("chapter");
                                     upgradeDesc.text = string.Format(

@@ -46,11 +46,11 @@ namespace BE
 		}
 
 		// Building on a platform also pays what the platform still costs.
-		public void AddPlatformPrice(int price)
+		public void AddPlatformPrice(int platformPrice)
 		{
 			if (type == UICirclePopup.ButtonType.towerBuild || type == UICirclePopup.ButtonType.platformBuild || type == UICirclePopup.ButtonType.damBuild)
 			{
-				BuyPrice = this.price + price;
+				BuyPrice = price + platformPrice;
 				ShowPrice();
 			}
 		}

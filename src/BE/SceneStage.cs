@@ -65,7 +65,6 @@ namespace BE
 			int missionsCount = selectedMissions.Length;
 			int levelOrder = 0;
 			int levelClearBefore = 0;
-			bool levelAvailableUnlock = false;
 			
 			int autoSelectTarget = 0;
 			int autoSelectOrder = 0;
@@ -110,8 +109,6 @@ namespace BE
 					bUnlocked= BESetting.SceneScore[levelClearBefore] > 0;
 				}
 
-				levelAvailableUnlock = bUnlocked;
-				
 
 				GameObject goItem = Instantiate(this.prefabSceneItem, Vector3.zero, Quaternion.identity) as GameObject;
 				goItem.transform.SetParent(this.rtScrollContent);
@@ -120,8 +117,7 @@ namespace BE
 
 
 				SceneElement s = new SceneElement();
-				var itemImage = goItem.GetComponent<Image>();
-				s.image = itemImage;
+				s.image = goItem.GetComponent<Image>();
 				s.alphaAnimator = goItem.GetComponent<UIAnimationAlpha>();
 				sceneImages.Add(s);
 
@@ -247,14 +243,14 @@ namespace BE
 			BESetting.Save();
 
 			bool hardUnlock = ChapterSelector.Instance.GetCurrentChapterHardUnlock();
-			bool hard2Unlock = hardUnlock && ChapterSelector.Instance.GetCurrentChapterInsaneUnlock();
+			bool insaneUnlock = hardUnlock && ChapterSelector.Instance.GetCurrentChapterInsaneUnlock();
 
 			// Hard mode needs the chapter unlock plus more than 2 stars. Insane mode needs both
 			// unlocks plus more than 3 stars.
 			hardUnlock = BESetting.getCurrentSceneStarsCount() > 2 && hardUnlock;
-			hard2Unlock = BESetting.getCurrentSceneStarsCount() > 3 && hard2Unlock;
+			insaneUnlock = BESetting.getCurrentSceneStarsCount() > 3 && insaneUnlock;
 
-			if (hard2Unlock)
+			if (insaneUnlock)
 			{
 				MenuLogic.Instance.SetMode(2);
 			}

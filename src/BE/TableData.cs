@@ -8,16 +8,16 @@ namespace BE
 {
 	internal static class TowerUpgradeTypeMethods
 	{
-		public static bool IsFirstUp(this TowerUpgradeType s1)
+		public static bool IsFirstUp(this TowerUpgradeType type)
 		{
 			// True only for the first upgrade step of each branch.
-			return (s1 == TowerUpgradeType.Type1_Up1 || s1 == TowerUpgradeType.Type2_Up1 || s1 == TowerUpgradeType.Overdrive_Up1);
+			return (type == TowerUpgradeType.Type1_Up1 || type == TowerUpgradeType.Type2_Up1 || type == TowerUpgradeType.Overdrive_Up1);
 		}
 		// extension method
-		public static bool IsUp(this TowerUpgradeType s1)
+		public static bool IsUp(this TowerUpgradeType type)
 		{
 			// Every value except the base kinds counts as an upgrade step.
-			return (s1 != TowerUpgradeType.None && s1 != TowerUpgradeType.Type1 && s1 != TowerUpgradeType.Type2 && s1 != TowerUpgradeType.Overdrive);
+			return (type != TowerUpgradeType.None && type != TowerUpgradeType.Type1 && type != TowerUpgradeType.Type2 && type != TowerUpgradeType.Overdrive);
 		}
 	}
 
@@ -104,9 +104,9 @@ namespace BE
 				return GetName();
 			}
 
-			// Enum values below 4 use tower-specific keys. Later ones use shared stat keys, and
+			// Enum values below Type1_Up1 use tower-specific keys. Later ones use shared stat keys, and
 			// First throws if no upgrade entry of that type exists.
-			if ((int)upgradeType < 4)
+			if (upgradeType < TowerUpgradeType.Type1_Up1)
 			{
 				return ScriptLocalization.Get("Weapon/TOWER_" + ((int)this.id) + "_" + upgradeType.ToString().ToUpper() + "_NAME");
 			}
@@ -121,7 +121,7 @@ namespace BE
 				return GetDesc();
 			}
 
-			if ((int)upgradeType < 4)
+			if (upgradeType < TowerUpgradeType.Type1_Up1)
 			{
 				return ScriptLocalization.Get("Weapon/TOWER_" + ((int)this.id) + "_" + upgradeType.ToString().ToUpper() + "_DESC");
 			}

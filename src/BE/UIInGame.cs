@@ -39,7 +39,7 @@ public class UIInGame : MonoBehaviour {
 
 		// F12 moves the overlay canvas between displays 0 and 1.
 		if (Input.GetKeyDown (KeyCode.F12)) {
-			if (ShowFlag == true) {
+			if (ShowFlag) {
                 ShowFlag = false;
 				transform.parent.GetComponent<Canvas>().targetDisplay = 1;
 			} else {
@@ -76,8 +76,7 @@ public class UIInGame : MonoBehaviour {
 		healthBars.Add(depthUI);
 
 		depthUI.trUI.localScale = new Vector3(1,1,1);
-		UIHealthBar uiHealthBar = depthUI.trUI.gameObject.GetComponent <UIHealthBar>();
-        return uiHealthBar;
+		return depthUI.trUI.gameObject.GetComponent <UIHealthBar>();
 	}
 	
 	public void RemoveHealthBar(DepthUI ui)

@@ -54,7 +54,7 @@ public class UIInstruction : MonoBehaviour {
 		Stage = stage;
 		for(int i = 0; i <3; i++)
 		{
-			images[i].SetActive(Stage == i ? true : false);
+			images[i].SetActive(Stage == i);
 		}
 		if(Stage == 0)
 		{

@@ -134,8 +134,6 @@ public class UIResult : MonoBehaviour
     {
         BEAudioManager.SoundPlay(6);
 
-        int levelID = BESetting.ActiveSceneID + 1;
-
         MainMenuWindowsManager.NeedWindowOpen = "levels";
 
         WindowRotator.needShow = true;
@@ -276,13 +274,13 @@ public class UIResult : MonoBehaviour
 				if (BESetting.SceneScore [BESetting.ActiveSceneID] > i) {
 					stars [i].color = new Color (1f, 1f, 1f, 0.7f);
 				} else {
-					StartCoroutine (WaitAndPrint (tmpTime));
-					BETween tempTween = BETween.scale (stars [i].gameObject, 0.2f, new Vector3 (0.7f, 0.7f, 0.7f), new Vector3 (1f, 1f, 1f));
-					tempTween.method = BETweenMethod.easeOut;
-					tempTween.delay = tmpTime;
+					StartCoroutine (WaitAndPlayStarSound (tmpTime));
+					BETween starScaleTween = BETween.scale (stars [i].gameObject, 0.2f, new Vector3 (0.7f, 0.7f, 0.7f), new Vector3 (1f, 1f, 1f));
+					starScaleTween.method = BETweenMethod.easeOut;
+					starScaleTween.delay = tmpTime;
 
-					BETween tempTween2 = BETween.alpha (stars [i].gameObject, 0.01f, 1f);
-					tempTween2.delay = tmpTime;
+					BETween starAlphaTween = BETween.alpha (stars [i].gameObject, 0.01f, 1f);
+					starAlphaTween.delay = tmpTime;
 
 					// The record panel grows in together with the first new star.
 					if (!addedPanel) {
@@ -290,8 +288,8 @@ public class UIResult : MonoBehaviour
                         addedPanel = true;
 
                         recordPanel.transform.localScale = Vector3.zero;
-						BETween tempTween3 = BETween.scale (recordPanel, 0.4f, Vector3.zero, new Vector3 (1f, 1f, 1f));
-						tempTween3.delay = tmpTime;
+						BETween recordTween = BETween.scale (recordPanel, 0.4f, Vector3.zero, new Vector3 (1f, 1f, 1f));
+						recordTween.delay = tmpTime;
 					}
 
 					tmpTime += 0.5f;
@@ -446,9 +444,9 @@ public class UIResult : MonoBehaviour
 
                     doublerButtonCount.text = "+" + (credits * additionMult).ToString();
 
-                    Dictionary<string, object> paramsDictionary2 = new Dictionary<string, object>();
-                    paramsDictionary2.Add("Action", "Offered");
-                    AddEvent("DoubleRewardADS", paramsDictionary2);
+                    Dictionary<string, object> paramsDoublerDictionary = new Dictionary<string, object>();
+                    paramsDoublerDictionary.Add("Action", "Offered");
+                    AddEvent("DoubleRewardADS", paramsDoublerDictionary);
                 }
             }
             else if (hintPanel)
@@ -520,7 +518,7 @@ public class UIResult : MonoBehaviour
 		instance._Show(success);
 	}
 
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndPlayStarSound(float waitTime)
 	{
         // The wait is measured in real time, so it does not depend on Time.timeScale.
         yield return StartCoroutine(CoroutineUtilities.WaitForRealTime(waitTime));
