@@ -6,7 +6,7 @@ class ChangeTrailColor : MonoBehaviour {
     public Color endColor;
     public float speedChange;
 
-    new public TrailRenderer trailRender;
+    public TrailRenderer trailRender;
 
     void OnSpawned()
     {

@@ -12,6 +12,6 @@ public class UnitHover : MonoBehaviour {
 	void FixedUpdate () {
         // The offset swings between -1 and 1 about every 6.3 seconds. Local x and z are always
         // held at 0.
-        transform.localPosition = new Vector3(0, Mathf.Sin(Time.time) / 1, 0f);
+        transform.localPosition = new Vector3(0, Mathf.Sin(Time.time), 0f);
 	}
 }
