@@ -2,7 +2,7 @@ using BE;
 using UnityEngine;
 using Xunit;
 
-// Towers fight (issue 5). Enemies of Mission1's data: Jeep 0 and Tank 1 (ground), Helicopter 2 (air),
+// Towers fight. Enemies of Mission1's data: Jeep 0 and Tank 1 (ground), Helicopter 2 (air),
 // Submarine 3. Towers stand in the scene as prebuilt ones (Scenes.PlaceTower).
 [Collection("engine")]
 public class FightTests : PlayerTest

@@ -38,7 +38,7 @@ namespace Player
 			Enemy(db, "Submarine", MovType.Submarine, 150, 4, 12, TargetOrder.Strongest, bar);
 			DataCarriers(db, bar);
 
-			// The ability set selected by default; the abilities issue gives it its slots.
+			// The ability set selected by default; DataAbilities gives it its slots.
 			AbilitySet set = Prefab("AbilitySet0").AddComponent<AbilitySet>();
 			set.setname = "BASIC";
 			set.slots = new AbilitySet.AbilitySlot[0];

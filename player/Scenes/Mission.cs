@@ -18,7 +18,7 @@ namespace Player
 		}
 
 		// A battle scene: camera, HUD, result dialog, paths and waves of mission id, then the parts
-		// the other issues add (MissionParts).
+		// the other files add (MissionParts).
 		static void BuildMission(int id)
 		{
 			Database();
