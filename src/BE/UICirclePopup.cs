@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using sr = UnityEngine.SerializeField;
-
 namespace BE
 {
 
@@ -24,14 +22,14 @@ public class UICirclePopup : MonoBehaviour
     /// </summary>
     private static UICirclePopup instance;
 
-    [sr]public GameObject prefButton;                                       //prefab of the radial button
-    [sr]public GameObject prefButton2;
+    [SerializeField]public GameObject prefButton;                                       //prefab of the radial button
+    [SerializeField]public GameObject prefButton2;
 
-    [sr]public GameObject goBand;                                           //the gameobject to hold all the buttons as child
-    [sr]public GameObject goBuildInfo;
+    [SerializeField]public GameObject goBand;                                           //the gameobject to hold all the buttons as child
+    [SerializeField]public GameObject goBuildInfo;
     GameObject goBuildInfoStats;
 
-    [sr]public Button buttonBand;                                           //the BIG invisible button that acts as a backdrop for closing the radialmenu
+    [SerializeField]public Button buttonBand;                                           //the BIG invisible button that acts as a backdrop for closing the radialmenu
 
     public enum ButtonType
     {
@@ -152,12 +150,12 @@ public class UICirclePopup : MonoBehaviour
         goBuildInfoStats.SwitchActive(true);
     }
 
-    void AddButton(int Angle, TowerDef def, UnityAction call, ButtonType towerBuild)
+    void AddButton(int Angle, TowerDef def, UnityAction call, ButtonType type)
     {
         var price = BEBuildRoot.instance.GetTurretBuildPrice(def.prefab.Type);
         // The build price is looked up by the prefab's type, and BuildIcon falls back to Icon when
         // unset.
-        CircleButton newButton = AddButton(Angle, price, 0, def.BuildIcon != null ? def.BuildIcon : def.Icon, call, towerBuild, 120);
+        CircleButton newButton = AddButton(Angle, price, 0, def.BuildIcon != null ? def.BuildIcon : def.Icon, call, type, 120);
         newButton.towerDef = def;
     }
 
@@ -191,11 +189,11 @@ public class UICirclePopup : MonoBehaviour
             NewButton.transform.rotation = Quaternion.Euler(0, 0, 180 + Angle);
         }
 
-        CircleButton temp = new CircleButton(NewButton, BuyPrice, SellPrice, Symbol, call, type, Angle);
-        Buttons.Add(temp);
-        int tempInt = Buttons.Count - 1;
+        CircleButton circleButton = new CircleButton(NewButton, BuyPrice, SellPrice, Symbol, call, type, Angle);
+        Buttons.Add(circleButton);
+        int buttonId = Buttons.Count - 1;
         // The id equals the button's index in Buttons. The click listener captures the same value.
-        temp.id = tempInt;
+        circleButton.id = buttonId;
 
         DragableButton db = NewButton.GetComponent<DragableButton>();
         // A pooled object may still carry a DragableButton from an earlier use as damDrag. It is
@@ -211,12 +209,12 @@ public class UICirclePopup : MonoBehaviour
             Button myButton = NewButton.GetComponent<Button>();
             // Clears runtime listeners left over from the object's previous spawn.
             myButton.onClick.RemoveAllListeners();
-            myButton.onClick.AddListener(() => ButtonClicked(tempInt, type));
+            myButton.onClick.AddListener(() => ButtonClicked(buttonId, type));
         }
         else
         {
             db = NewButton.AddComponent<DragableButton>();
-            db.price = temp.text;
+            db.price = circleButton.text;
             db.ForComponent<Button>(component => 
             component.SetOnClickListener(() =>
             {
@@ -229,7 +227,7 @@ public class UICirclePopup : MonoBehaviour
             }));
         }
 
-        return temp;
+        return circleButton;
     }
 
     public Tooltip dragTooltip;
