@@ -306,15 +306,15 @@ namespace BE
             // There are two vertices per path point, and a mesh uses 16-bit indices by default, so
             // at most 65535 vertices. With Catmull-Rom the path has (entries - 1) * Sample + 1
             // points. Example: 4 points and Sample 20 give 61 path points and 122 vertices.
-            int pathCount = path.Count * 2;
+            int vertexCount = path.Count * 2;
 
-            if (pathCount > ushort.MaxValue)
+            if (vertexCount > ushort.MaxValue)
             {
                 Debug.LogWarning("BEPath will have too many vertices. Lower the sample settings");
                 return;
             }
 
-            Vector3[] vertices = new Vector3[pathCount];
+            Vector3[] vertices = new Vector3[vertexCount];
             for (int i = 0; i < path.Count; i++)
             {
                 if (i != path.Count - 1)
@@ -367,22 +367,21 @@ namespace BE
             {
                 // When the loop closes on point 0, the first and last path points coincide.
                 // Averaging their vertex pairs closes the seam.
-                Vector3 t = Vector3.zero;
-                t = (vertices[0] + vertices[pathCount - 2]) * 0.5f;
-                vertices[0] = vertices[pathCount - 2] = t;
-                t = (vertices[1] + vertices[pathCount - 1]) * 0.5f;
-                vertices[1] = vertices[pathCount - 1] = t;
+                Vector3 t = (vertices[0] + vertices[vertexCount - 2]) * 0.5f;
+                vertices[0] = vertices[vertexCount - 2] = t;
+                t = (vertices[1] + vertices[vertexCount - 1]) * 0.5f;
+                vertices[1] = vertices[vertexCount - 1] = t;
             }
             //normals
-            Vector3[] normals = new Vector3[pathCount];
-            for (int i = 0; i < pathCount; i++)
+            Vector3[] normals = new Vector3[vertexCount];
+            for (int i = 0; i < vertexCount; i++)
             {
                 // The strip lies flat, so every normal points up.
                 normals[i] = new Vector3(0, 1, 0);
             }
 
             //UVs
-            Vector2[] uvs = new Vector2[pathCount];
+            Vector2[] uvs = new Vector2[vertexCount];
             float length = 0;
             for (int i = 0; i < path.Count; i++)
             {
@@ -486,8 +485,7 @@ namespace BE
         /// <returns>Returns a Vector3 for the point.</returns>
         public Vector3 PointOnCurve(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
         {
-            Vector3 vec;
-            vec = new Vector3();
+            Vector3 vec = new Vector3();
             // These are uniform Catmull-Rom weights and they sum to 1 for every t. At t = 0 only
             // b1 is 1, and at t = 1 only b2 is 1, so the curve passes through p1 and p2 while p0
             // and p3 only shape the tangents. At t = 0.5 the weights are -0.0625, 0.5625, 0.5625
@@ -600,24 +598,24 @@ namespace BE
         }
         void DrawPathNavmesh()
         {
-            LineRenderer visLine = this.visLine.line;
+            LineRenderer line = visLine.line;
             // Green marks a complete navmesh path; red marks a partial or invalid one.
             if (path.status == UnityEngine.AI.NavMeshPathStatus.PathComplete)
             {
-                visLine.material.color = Color.green;
+                line.material.color = Color.green;
             }
             else
             {
-                visLine.material.color = Color.red;
+                line.material.color = Color.red;
             }
             var debugPath = path;
 
-            visLine.numPositions = debugPath.corners.Length;
+            line.numPositions = debugPath.corners.Length;
 
             for (int i = 0; i < debugPath.corners.Length; i++)
             {
                 // Corners are raised two units so the line draws above the ground.
-                visLine.SetPosition(i, debugPath.corners[i] + Vector3.up * 2.0f);
+                line.SetPosition(i, debugPath.corners[i] + Vector3.up * 2.0f);
             }
         }
         public enum SplineMode
