@@ -80,9 +80,9 @@ namespace BE
         /// </summary>
         public Vector3 getDistanceDelta()
         {
-            if (WayPoints.Count > 100)
+            if (positionHistory.Count > 100)
             {
-                return (transform.position - WayPoints[WayPointNumber - 100]) / (Time.deltaTime * 100f);
+                return (transform.position - positionHistory[positionCount - 100]) / (Time.deltaTime * 100f);
             }
             return transform.forward * moveSpeed * moveSpeedMultiflier;
         }
@@ -94,7 +94,7 @@ namespace BE
         }
         void Start()
         {
-            WayPoints.Clear();
+            positionHistory.Clear();
         }
         float TimerD;
         bool SlowFlag;
@@ -274,7 +274,7 @@ namespace BE
                     Quaternion newRotation = Quaternion.LookRotation(targetRot);    //Create new rotation
                     // Facing turns gradually while the position steps along the exact direction,
                     // so the unit stays on the route even when its facing lags.
-                    tr.rotation = Quaternion.Slerp(tr.rotation, newRotation, rotateSpeed * Time.deltaTime * (1)); //Set new rotation on orientation         
+                    tr.rotation = Quaternion.Slerp(tr.rotation, newRotation, rotateSpeed * Time.deltaTime); //Set new rotation on orientation         
                     posByPath = posByPath + targetRot * l;     //Calculate new position   
                     tr.position = posByPath + tr.rotation * moveOffset + new Vector3(0, height, 0);   //Set new position on orientation  
                 }
@@ -317,19 +317,19 @@ namespace BE
         float breaktime = 2f;
         Vector3 moveVector;
 
-        List<Vector3> WayPoints  = new List<Vector3>();
-        int WayPointNumber = 0;
+        List<Vector3> positionHistory  = new List<Vector3>();
+        int positionCount = 0;
 
         private void Update()
         {
             // Keeps a per-frame position history for getDistanceDelta. Past 202 entries the oldest
             // 100 are dropped, so once filled it holds 103 to 202 entries.
-            WayPointNumber++;
-            WayPoints.Add(transform.position);
-            if(WayPointNumber >202)
+            positionCount++;
+            positionHistory.Add(transform.position);
+            if(positionCount >202)
             {
-                WayPoints.RemoveRange(0, 100);
-                WayPointNumber -= 100;
+                positionHistory.RemoveRange(0, 100);
+                positionCount -= 100;
             }
 
             if (!DespawnMoveFlag)
