@@ -335,7 +335,7 @@ namespace BE
 						// Switching needs the new enemy to be over 20% nearer the path end. For
 						// example, with the current target at 10, the new one must be below about
 						// 8.33.
-						if( (float)goTarget.GetComponent< BEPathFollower > ().GetFarFromEnd() > (float)enemy.GetComponent< BEPathFollower > ().GetFarFromEnd() * 1.2 )
+						if( goTarget.GetComponent< BEPathFollower > ().GetFarFromEnd() > enemy.GetComponent< BEPathFollower > ().GetFarFromEnd() * 1.2 )
 						{
 							TargetSet( enemy );
 						}					
@@ -361,7 +361,6 @@ namespace BE
 				if( hit.gameObject.tag == Weapon.EnemyTag && Weapon.MovTypeMatch(hit.gameObject))
 				{
 					
-					float fDist = Vector3.Distance( hit.transform.position, tr.position );
 							Enemies.Add( hit.gameObject.GetComponent< BEHealth >() );
 				}
 			}
@@ -369,8 +368,7 @@ namespace BE
 
 			if( Enemies.Count != 0 )
 			{
-				BEHealth enemyHealth = null;
-				enemyHealth = Enemies[0];
+				BEHealth enemyHealth = Enemies[0];
 				if(Weapon.canAttackSubmarines )
 				{
 					
@@ -443,11 +441,10 @@ namespace BE
 		private BEHealth getFarest(List<BEHealth> EnemyHealthList)
 		{
 			BEHealth farestEnemy = EnemyHealthList[0];
-			float minDistance;
-			minDistance = (float)EnemyHealthList[0].GetComponent< BEPathFollower > ().GetFarFromEnd();
+			float minDistance = EnemyHealthList[0].GetComponent< BEPathFollower > ().GetFarFromEnd();
 			for( int i=1; i< EnemyHealthList.Count; i++)
 			{	
-				float farFromEnd = (float)EnemyHealthList[i].GetComponent< BEPathFollower > ().GetFarFromEnd();
+				float farFromEnd = EnemyHealthList[i].GetComponent< BEPathFollower > ().GetFarFromEnd();
 				if( farFromEnd < minDistance )
 				{
 					minDistance = farFromEnd;
@@ -460,8 +457,7 @@ namespace BE
 		private BEHealth getWeakest(List<BEHealth> EnemyHealthList)
 		{
 			BEHealth weakestEnemy = EnemyHealthList[0];
-			float minHealth;
-			minHealth = EnemyHealthList[0].health;
+			float minHealth = EnemyHealthList[0].health;
 			for( int i=1; i< EnemyHealthList.Count; i++)
 			{	
 				if( EnemyHealthList[i].health < minHealth )
@@ -476,10 +472,8 @@ namespace BE
 		private BEHealth getStrongest(List<BEHealth> EnemyHealthList)
 		{
 			//find most highest health				
-			BEHealth strongestEnemy;
-			strongestEnemy = EnemyHealthList[0];
-			float maxHealth;
-			maxHealth = EnemyHealthList[0].health;
+			BEHealth strongestEnemy = EnemyHealthList[0];
+			float maxHealth = EnemyHealthList[0].health;
 			for( int i=1; i< EnemyHealthList.Count; i++)
 			{	
 				if( EnemyHealthList[i].health > maxHealth )
