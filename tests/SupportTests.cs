@@ -85,7 +85,8 @@ public class SupportTests : PlayerTest
 		Exec(Indicator0);
 		Exec("wait 6.5");
 		Assert.Single(Enemies("Enemy3-MobSpawned"));
-		Kill(Enemies("Enemy5")[0]);
+		BEEnemy carrier = Enemies("Enemy5")[0];
+		Kill(carrier);
 		Assert.Equal(2, Enemies("Enemy3-MobSpawned").Length);
 		Exec("wait 4");
 		BEEnemy[] jeeps = Enemies("Enemy1-MobSpawned");
@@ -101,6 +102,20 @@ public class SupportTests : PlayerTest
 		paradropper.Init(sky, 2, 0);
 		Exec("wait 12");
 		Assert.Equal(6, Enemies("Enemy1-MobSpawned").Length);
+
+		// A helicopter back in the pool from the path end rises again from a carrier and costs no life
+		// at its launch.
+		Assert.Empty(Enemies("Enemy3-MobSpawned"));
+		Assert.Equal(8, SceneGame.Life.Target());
+		Assert.Same(carrier.gameObject, BEObjectPool.Spawn(TDDatabase.GetEnemyDef(carrier.DatabaseID).prefab, GameObject.Find("Spawn").transform, Vector3.zero, Quaternion.identity));
+		carrier.Init(GameObject.Find("Paths/PathSea").GetComponent<BEPath>(), 2, 0);
+		Kill(carrier);
+		Transform helicopter = Enemies("Enemy3-MobSpawned").Single().transform;
+		float launch = helicopter.position.y;
+		Exec("wait 1");
+		Assert.True(helicopter.gameObject.activeSelf);
+		Assert.True(helicopter.position.y > launch);
+		Assert.Equal(8, SceneGame.Life.Target());
 	}
 
 	[Fact]

@@ -385,6 +385,9 @@ namespace BE
         {
             // Spline following stays off after the move. The direction is fixed here and never
             // re-aimed, and onEnd runs when the move ends (see DirectMove), so it must not be null.
+            // Like Init, it clears the despawn state, so a pooled copy can be sent off again.
+            OutOfMapTimer = 0f;
+            DespawnMoveFlag = false;
             directMove = true;
             targetPoint = pos;
             Enabled = false;
